@@ -1,0 +1,27 @@
+using ValtaRen.Core.Security.Data;
+
+namespace ValtaRen.Core.Interfaces
+{
+    /// <summary>
+    /// Service to manage BDD SQLLite
+    /// </summary>
+    public interface ISQLiteService
+    {
+        
+
+        /// <summary>
+        /// Init the DB if it doesn't exist, copy it in a local path ready to be used
+        /// </summary>
+        void InitializeDB();
+
+        /// <summary>
+        /// Copy BDD with data for debug
+        /// </summary>
+        bool CopyBDDForDebug();
+
+        /// <summary>
+        /// Create and return a connection to the database
+        /// </summary>
+        SQLiteConnectionSecure CreateConnection();
+    }
+}
