@@ -11,6 +11,7 @@ namespace ValtaRen.Core
         string WebServiceAPIKey { get; }
         string WebServiceSimulationURL { get; }
         string WebServiceLegalNoticeUrl { get; }
+        string GeoApiURL { get; }
         string GATrackingId { get; }
         string GoogleMapAPIKey { get; }
 

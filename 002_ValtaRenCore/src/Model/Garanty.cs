@@ -3,6 +3,7 @@ using Newtonsoft.Json;
 using SQLite;
 using SQLiteNetExtensions.Attributes;
 using Xamarin.Forms.Internals;
+using PreserveAttribute = Xamarin.Forms.Internals.PreserveAttribute;
 
 namespace ValtaRen.Core.Model
 {

@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using SQLite;
 using Xamarin.Forms.Internals;
+using PreserveAttribute = Xamarin.Forms.Internals.PreserveAttribute;
 using SQLiteNetExtensions.Attributes;
 using ValtaRen.Core.Security.Model;
 

@@ -1,4 +1,5 @@
 using Xamarin.Forms.Internals;
+using PreserveAttribute = Xamarin.Forms.Internals.PreserveAttribute;
 using Newtonsoft.Json;
 using SQLiteNetExtensions.Attributes;
 using SQLite;

@@ -3,6 +3,7 @@ using SQLiteNetExtensions.Attributes;
 using ValtaRen.Core.Security.Model;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using PreserveAttribute = Xamarin.Forms.Internals.PreserveAttribute;
 using Newtonsoft.Json;
 
 namespace ValtaRen.Core.Model

@@ -60,17 +60,17 @@ namespace ValtaRen.Core.Services
                 // searches by name.
                 case PlaceToFind.Department:
                     if (!ContainsOnlyDigits)
-                        return "https://geo.api.gouv.fr/departements?nom={0}";
+                        return ConfigStaging.GeoApiURL + "/departements?nom={0}";
                     else
-                        return "https://geo.api.gouv.fr/departements?code={0}";
+                        return ConfigStaging.GeoApiURL + "/departements?code={0}";
 
                 // A leading digit searches towns by postal code, for example "75001"; otherwise it
                 // searches by name.
                 case PlaceToFind.City:
                     if (!ContainsOnlyDigits)
-                        return "https://geo.api.gouv.fr/communes?nom={0}";
+                        return ConfigStaging.GeoApiURL + "/communes?nom={0}";
                     else
-                        return "https://geo.api.gouv.fr/communes?codePostal={0}";
+                        return ConfigStaging.GeoApiURL + "/communes?codePostal={0}";
             }
 
             return String.Empty;

@@ -547,7 +547,7 @@ namespace ValtaRen.Core.Services
                             }
                             else
                             {
-                                return new DataMatrixFromServerResult(success: false, allDataMatrix: allDataMatrix);
+                                return new DataMatrixFromServerResult(success: false, allDatamatrix: allDataMatrix);
                             }
                         }
                         else
@@ -557,7 +557,7 @@ namespace ValtaRen.Core.Services
                     }
                 }
             }
-            return new DataMatrixFromServerResult(success: true, allDataMatrix: allDataMatrix);
+            return new DataMatrixFromServerResult(success: true, allDatamatrix: allDataMatrix);
         }
 
         /// <summary>

@@ -8,6 +8,7 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using ValtaRen.Core.Helpers;
+using ValtaRen.Core.Model;
 using ValtaRen.Core.Resources;
 using MvvmCross.Platform;
 
@@ -64,7 +65,7 @@ namespace ValtaRen.Core.Services
                 {
                     StringContent content = toStringContent(request);
 
-                    var response =  await client.GetAsync(new Uri(new Uri(uriString), "hello"));
+                    var response = await client.SendAsync(new HttpRequestMessage(HttpMethod.Get, new Uri(uriString)) { Content = content });
 
                     return await handleResponse<T>(response, isOctetStream);
                 }

@@ -5,7 +5,6 @@ using MvvmCross.Platform.Core;
 using Xamarin.Forms.Xaml;
 using ValtaRen.Core.Interfaces;
 using ValtaRen.Core.Views;
-using ValtaRen.Core.Resx;
 using ValtaRen.Core.Model;
 using Xamarin.Forms;
 using System.Threading.Tasks;

@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using ValtaRen.Core.Analytics;
 using ValtaRen.Core.Database;
 using ValtaRen.Core.Model;
+using ValtaRen.Core.Security.Data;
 using ValtaRen.Core.Resources;
 using Xamarin.Forms;
 

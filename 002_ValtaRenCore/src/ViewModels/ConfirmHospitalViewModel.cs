@@ -45,8 +45,8 @@ namespace ValtaRen.Core.ViewModels
         public Color PartnerMainColor => (Color)Application.Current.Resources["renvefenMainColor"];
 
         /// <summary>
-        /// Never assigned in this class; the send below uses it, not
-        /// MainHospitalViewModel.Hospitalization, which the display properties read.
+        /// Never assigned in this class; the send below, like the display properties, uses
+        /// MainHospitalViewModel.Hospitalization.
         /// </summary>
         public Hospitalization Hospitalization { get; set; }
 
@@ -98,7 +98,7 @@ namespace ValtaRen.Core.ViewModels
 
             try
             {
-                WebServiceResponse<string> response = await WebService.SendHospitalizationDemand(Hospitalization);
+                WebServiceResponse<string> response = await WebService.SendHospitalizationDemand(MainHospitalViewModel.Hospitalization);
 
                 await HandleWSSendHospitalizationDemand(response);
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using ValtaRen.Core.Analytics;
-using ValtaRen.Core.Controls.Popups;
 using ValtaRen.Core.Database;
 using ValtaRen.Core.Resources;
 using ValtaRen.Core.Services;

@@ -1,6 +1,5 @@
 using System.Collections.ObjectModel;
 using ValtaRen.Core.Database;
-using ValtaRen.Core.Localization;
 using ValtaRen.Core.Model;
 using ValtaRen.Core.Security.Data;
 

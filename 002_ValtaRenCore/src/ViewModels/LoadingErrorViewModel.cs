@@ -1,4 +1,3 @@
-using ValtaRen.Core.Localization;
 using MvvmCross.Platform;
 using MvvmCross.Platform.Platform;
 using Xamarin.Forms;

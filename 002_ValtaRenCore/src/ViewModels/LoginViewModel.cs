@@ -1,7 +1,6 @@
 using Acr.UserDialogs;
 using ValtaRen.Core.Analytics;
 using ValtaRen.Core.Database;
-using ValtaRen.Core.Exceptions;
 using ValtaRen.Core.Helpers;
 using ValtaRen.Core.Interfaces;
 using ValtaRen.Core.Model;

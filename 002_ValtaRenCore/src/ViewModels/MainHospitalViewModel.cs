@@ -366,8 +366,9 @@ namespace ValtaRen.Core.ViewModels
             try
             {
                 FillInstitutionsDemand();
-                // .Result blocks the calling thread until the web call ends.
-                WebServiceResponse<GetInstitutionsResponse> response = WebService.GetInstitutionsForBeneficiary(InstitutionsDemand).Result;
+                // .Result blocks the calling thread until the web call ends; the call runs off the main
+                // thread so that its continuations do not wait for the blocked main thread.
+                WebServiceResponse<GetInstitutionsResponse> response = Task.Run(() => WebService.GetInstitutionsForBeneficiary(InstitutionsDemand)).Result;
 
                 // Not awaited, so any error dialog is shown without waiting before Institutions is
                 // read from the response.
@@ -392,7 +393,7 @@ namespace ValtaRen.Core.ViewModels
             {
                 FillInstitutionsDemand();
 
-                WebServiceResponse<GetInstitutionsResponse> response = WebService.GetInstitutionsForBeneficiary(InstitutionsDemand).Result;
+                WebServiceResponse<GetInstitutionsResponse> response = Task.Run(() => WebService.GetInstitutionsForBeneficiary(InstitutionsDemand)).Result;
 
                 Institutions = new List<ValtaRen.Core.Model.Institution>();
 

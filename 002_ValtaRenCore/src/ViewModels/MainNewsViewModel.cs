@@ -1,5 +1,4 @@
 using ValtaRen.Core.Analytics;
-using ValtaRen.Core.Enums;
 using ValtaRen.Core.Helpers;
 using ValtaRen.Core.Interfaces;
 using ValtaRen.Core.Model;
@@ -121,9 +120,10 @@ namespace ValtaRen.Core.ViewModels
                 {
                     PartnairId = MainViewModel.CurrentCard.Id
                 };
-                // Blocks on the web call with .Result. IsBusy is reset in the finally block even
+                // Blocks on the web call with .Result, run off the main thread so that its
+                // continuations do not wait for the blocked main thread. IsBusy is reset in the finally block even
                 // if this throws.
-                var response = WebService.GetNews(request).Result;
+                var response = System.Threading.Tasks.Task.Run(() => WebService.GetNews(request)).Result;
                 // async void: error alerts run without being awaited, and News is assigned even
                 // for non-OK responses.
                 HandleWSGetNews(response);

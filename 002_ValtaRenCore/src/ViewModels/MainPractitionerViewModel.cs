@@ -1,5 +1,4 @@
 using ValtaRen.Core.Database;
-using ValtaRen.Core.Repositories;
 using ValtaRen.Core.Resources;
 using ValtaRen.Core.Security;
 using System.IO;

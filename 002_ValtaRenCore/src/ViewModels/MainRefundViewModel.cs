@@ -1,6 +1,5 @@
 using ValtaRen.Core.Database;
 using ValtaRen.Core.Model;
-using ValtaRen.Core.Repositories;
 using ValtaRen.Core.Resources;
 using ValtaRen.Core.Security;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using ValtaRen.Core.Interfaces;
-using ValtaRen.Core.Models;
 using ValtaRen.Core.ViewModels;
 using MvvmCross.Platform;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using System;
 using ValtaRen.Core.Analytics;
 using ValtaRen.Core.Interfaces;
 using ValtaRen.Core.Model;
-using ValtaRen.Core.Nest;
 using ValtaRen.Core.ViewModels;
 using MvvmCross.Platform;
 using Xamarin.Forms;

@@ -23,7 +23,7 @@ namespace ValtaRen.Core.Views
         {
             InitializeComponent();
             LoadingViewModel = new LoadingViewModel();
-            BindingContext = ViewModel;
+            BindingContext = LoadingViewModel;
         }
 
         protected override void OnAppearing()
@@ -55,6 +55,11 @@ namespace ValtaRen.Core.Views
                 Mvx.GetSingleton<INavigationService>().ShowPageOnSameLevel(Navigation, this, insuranceStartPage);
             });
 
+            MessagingCenter.Subscribe<LoadingViewModel, string>(this, "GOTO_PAGE_ERROR", (sender, errorMessage) =>
+            {
+                Mvx.GetSingleton<INavigationService>().ShowPageOnSameLevel(Navigation, this, new LoadingErrorPage(errorMessage));
+            });
+
             // The subscriptions above must be in place before this point, because the view model
             // reports the next page only through these messages.
             if (!ConfigurationSettings.IsMB)
@@ -80,6 +85,7 @@ namespace ValtaRen.Core.Views
             MessagingCenter.Unsubscribe<LoadingViewModel, Model.UserLogin>(this, "GOTO_PAGE_LOGIN");
             MessagingCenter.Unsubscribe<LoadingViewModel>(this, "GOTO_PAGE_START");
             MessagingCenter.Unsubscribe<LoadingViewModel>(this, "GOTO_PAGE_TUTORIAL");
+            MessagingCenter.Unsubscribe<LoadingViewModel, string>(this, "GOTO_PAGE_ERROR");
 
             base.OnDisappearing();
         }

@@ -94,7 +94,7 @@ namespace ValtaRen.Core.Views
                 if (!dbsettingsDao.GetSingleton().TutorialWasShown)
                 {
 
-                    var page = new TutorialPage(ViewModel.Partner, isFirstLogin: true);
+                    var page = new TutorialPage(ViewModel.Partner, shownFromStartup: true);
                     MvvmCross.Platform.Mvx.GetSingleton<INavigationService>().ShowPageOnSameLevel(Navigation, this, page);
 
                 }
@@ -146,7 +146,7 @@ namespace ValtaRen.Core.Views
         void Tutorial_Clicked(System.Object sender, System.EventArgs e)
         {
             DependencyService.Get<IGAService>().Track_App_Event(GAConstantes.EVENT_TYPE_BUTTON, GAConstantes.EVENT_ACTION_TUTORIELLOGIN);
-            MvvmCross.Platform.Mvx.Resolve<INavigationService>().ShowPageAbove(Navigation, new TutorialPage(ViewModel.Partner, isFirstLogin: false));
+            MvvmCross.Platform.Mvx.Resolve<INavigationService>().ShowPageAbove(Navigation, new TutorialPage(ViewModel.Partner, shownFromStartup: false));
         }
     }
 }

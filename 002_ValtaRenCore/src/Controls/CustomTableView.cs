@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace ValtaRen.Core.Controls
+{
+    /// <summary>
+    /// A TableView whose platform renderer draws it transparent, without separators.
+    /// </summary>
+    public class CustomTableView : TableView
+    {
+    }
+}
