@@ -9,6 +9,7 @@ using System.IO.Compression;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Microsoft.AspNetCore.Http;
 using Newtonsoft.Json;
@@ -30,6 +31,12 @@ namespace ValtaRen.Server
         public Store(string path)
         {
             Data = JObject.Parse(File.ReadAllText(path));
+            // The cards, refunds and news of the data are dated for its dataYear: they move to the current year.
+            int shift = DateTime.Today.Year - (int)Data["dataYear"];
+            foreach (var value in Data.Descendants().OfType<JValue>().Where(v => v.Value != null && v.Parent is JProperty p && Regex.IsMatch(p.Name, "^(annee|date(?!_naissance)|libelle_fin_carte|datamatrix_chaine)", RegexOptions.IgnoreCase)).ToList())
+                value.Value = value.Type == JTokenType.Integer ? (long)value + shift
+                    : value.Type == JTokenType.Date ? ((DateTime)value).AddYears(shift)
+                    : Regex.Replace((string)value, @"\b20\d\d\b", m => (int.Parse(m.Value) + shift).ToString());
         }
 
         public JObject FindMember(string partner, string institution, string login) =>
