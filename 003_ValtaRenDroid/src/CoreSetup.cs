@@ -20,7 +20,6 @@ using System.Net;
 using ValtaRen.Core.Security.Interfaces;
 using ValtaRen.Core.Security.Data;
 using ValtaRen.Core.Services.SQLite;
-using ValtaRen.Core.Services.Implementation;
 
 namespace ValtaRen.Droid
 {

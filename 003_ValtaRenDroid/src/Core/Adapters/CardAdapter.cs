@@ -4,6 +4,7 @@ using Android.App;
 using ValtaRen.Core.Controls;
 using ValtaRen.Core.Model;
 using ValtaRen.Core.Resources;
+using Activity = Android.App.Activity;
 
 namespace ValtaRen.Droid.Core.Adapters
 {

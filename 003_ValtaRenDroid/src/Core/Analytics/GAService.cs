@@ -9,6 +9,8 @@ using ValtaRen.Core;
 using ValtaRen.Core.Analytics;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(ValtaRen.Droid.Core.Analytics.GAService))]
+
 namespace ValtaRen.Droid.Core.Analytics
 {
     /// <summary>
