@@ -241,16 +241,16 @@ namespace Stubs
                 }
             }
 
-            void Cell(Cell cell, int depth, Action tap)
+            void Cell(Cell cell, int depth, Action tap, string mark = "- ")
             {
                 switch (cell)
                 {
                     case TextCell textCell:
-                        Line(depth, "- " + Flat(textCell.Text) + (string.IsNullOrEmpty(textCell.Detail) ? "" : " · " + Flat(textCell.Detail)));
+                        Line(depth, mark + Flat(textCell.Text) + (string.IsNullOrEmpty(textCell.Detail) ? "" : " · " + Flat(textCell.Detail)));
                         Add(new Target { Tap = tap }, textCell.Text, textCell.Detail, textCell.AutomationId);
                         break;
                     case SwitchCell switchCell:
-                        Line(depth, "- " + Flat(switchCell.Text) + ": switch " + (switchCell.On ? "on" : "off"));
+                        Line(depth, mark + Flat(switchCell.Text) + ": switch " + (switchCell.On ? "on" : "off"));
                         Add(new Target { Tap = () => switchCell.On = !switchCell.On, Pick = s => switchCell.On = s == "on" }, switchCell.Text, switchCell.AutomationId);
                         break;
                     case EntryCell entryCell:
@@ -259,7 +259,7 @@ namespace Stubs
                         break;
                     case ViewCell viewCell when viewCell.View != null:
                         var texts = Collect(() => Walk(viewCell.View, depth));
-                        Line(depth, "- " + string.Join(" · ", texts));
+                        Line(depth, mark + string.Join(" · ", texts));
                         Add(new Target { Tap = tap }, new[] { string.Join(" · ", texts) }.Concat(texts).ToArray());
                         break;
                 }
@@ -278,14 +278,16 @@ namespace Stubs
                 for (var g = 0; g < cells.Count; g++)
                 {
                     var group = cells.GetGroup(g);
-                    Line(depth + 1, string.Join(" · ", Collect(() => Cell(group.HeaderContent, 0, null))).TrimStart('-', ' ') + ":");
+                    Line(depth + 1, string.Join(" · ", Collect(() => Cell(group.HeaderContent, 0, null, ""))) + ":");
                     for (var i = 0; i < group.Count; i++)
                         ListRow(list, group[i], g, i, depth + 2);
                 }
             }
 
-            void ListRow(ListView list, Cell cell, int group, int index, int depth) =>
-                Cell(cell, depth, () => list.NotifyRowTapped(group, index, cell));
+            void ListRow(ListView list, Cell cell, int group, int index, int depth)
+            {
+                Cell(cell, depth, () => list.NotifyRowTapped(group, index, cell), list.SelectedItem != null && list.SelectedItem == cell.BindingContext ? "* " : "- ");
+            }
 
             void CollectionRows(ItemsView itemsView, int depth)
             {
@@ -308,7 +310,7 @@ namespace Stubs
             void CollectionRow(ItemsView itemsView, object item, int depth)
             {
                 var texts = Collect(() => Walk(Templated(itemsView, itemsView.ItemTemplate, item), depth));
-                Line(depth, "- " + string.Join(" · ", texts));
+                Line(depth, (itemsView is SelectableItemsView chosen && chosen.SelectedItem == item ? "* " : "- ") + string.Join(" · ", texts));
                 if (itemsView is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None)
                     Add(new Target { Tap = () => selectable.SelectedItem = item }, new[] { string.Join(" · ", texts) }.Concat(texts).ToArray());
             }
@@ -364,7 +366,9 @@ namespace Stubs
         {
             var walker = new Walker();
             var root = Device.ModalStack.LastOrDefault() ?? Device.MainPage;
-            if (root == null)
+            if (Device.Activity?.IsFinishing == true)
+                walker.Text.AppendLine("(the app is closed)");
+            else if (root == null)
                 walker.Text.AppendLine("(no page)");
             else
                 walker.Page(root, 0);
@@ -420,7 +424,7 @@ namespace Stubs
             var work = MainThread.Instance.Run(() =>
             {
                 var targets = Walk().Targets.Where(t => action(t) != null).OrderByDescending(t => t.Layer).ToList();
-                var found = targets.FirstOrDefault(t => t.Names.Any(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)))
+                var found = string.IsNullOrWhiteSpace(name) ? null : targets.FirstOrDefault(t => t.Names.Any(n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase)))
                     ?? targets.FirstOrDefault(t => t.Names.Any(n => n.IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0));
                 return found == null ? null : action(found);
             });
@@ -461,7 +465,14 @@ namespace Stubs
             {
                 error = "error: " + e.Message + Environment.NewLine;
             }
-            return error + Text();
+            try
+            {
+                return error + Text();
+            }
+            catch (Exception e)
+            {
+                return error + "error: the screen cannot be shown: " + e.GetBaseException() + Environment.NewLine;
+            }
         }
 
         /// <summary>The command's words: the first two split at spaces (a "quoted" one may hold spaces), the rest of the
