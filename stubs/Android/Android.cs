@@ -1,5 +1,5 @@
 // Stand-in for the Android OS API (Mono.Android) and AndroidX that 003 and 001 call: application, activity and its
-// lifecycle, bundles, windows, views inflated from the app's layout resources, and permission checks.
+// lifecycle, bundles, windows, views inflated from the app's layout resources, list views with adapters, and permission checks.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -189,6 +189,16 @@ namespace Android.Views
 
     public class View
     {
+        public View()
+        {
+        }
+
+        public View(Context context)
+        {
+            Context = context;
+        }
+
+        public Context Context { get; }
         public int Id { get; set; }
         public string ContentDescription { get; set; }
 
@@ -200,6 +210,14 @@ namespace Android.Views
     public class ViewGroup : View
     {
         internal readonly List<View> Children = new List<View>();
+
+        public ViewGroup()
+        {
+        }
+
+        public ViewGroup(Context context) : base(context)
+        {
+        }
 
         internal override View Find(int id) => base.Find(id) ?? Children.Select(child => child.Find(id)).FirstOrDefault(view => view != null);
     }
@@ -246,12 +264,70 @@ namespace Android.Widget
         public string Text { get; set; }
     }
 
-    public abstract class BaseAdapter<T>
+    public interface IListAdapter
     {
-        public abstract T this[int position] { get; }
+        int Count { get; }
+        long GetItemId(int position);
+        View GetView(int position, View convertView, ViewGroup parent);
+    }
+
+    public abstract class BaseAdapter : IListAdapter
+    {
         public abstract int Count { get; }
         public abstract long GetItemId(int position);
         public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+        // A list view asks its adapter for its rows again each time it is drawn.
+        public void NotifyDataSetChanged() { }
+    }
+
+    public abstract class BaseAdapter<T> : BaseAdapter
+    {
+        public abstract T this[int position] { get; }
+    }
+
+    public abstract class AdapterView : ViewGroup
+    {
+        protected AdapterView(Context context) : base(context)
+        {
+        }
+
+        public event EventHandler<ItemClickEventArgs> ItemClick;
+
+        /// <summary>The user's touch on a row: tells the ItemClick listeners, true if there was one.</summary>
+        public bool PerformItemClick(View view, int position, long id)
+        {
+            ItemClick?.Invoke(this, new ItemClickEventArgs(position));
+            return ItemClick != null;
+        }
+
+        public class ItemClickEventArgs : EventArgs
+        {
+            public ItemClickEventArgs(int position)
+            {
+                Position = position;
+            }
+
+            public int Position { get; }
+        }
+    }
+
+    public class ListView : AdapterView
+    {
+        List<View> rows = new List<View>();
+
+        public ListView(Context context) : base(context)
+        {
+        }
+
+        public IListAdapter Adapter { get; set; }
+
+        /// <summary>Draws the rows: the adapter's view for each position, given the row drawn there before to re-use.</summary>
+        internal List<View> Rows()
+        {
+            rows = Enumerable.Range(0, Adapter?.Count ?? 0).Select(i => Adapter.GetView(i, i < rows.Count ? rows[i] : null, this)).ToList();
+            return rows;
+        }
     }
 }
 

@@ -1,6 +1,7 @@
 // Stand-in for Xamarin.Forms.Platform.Android (XF 5): Forms.Init and the platform services it installs, and
 // FormsAppCompatActivity, which shows the application's pages: it sends them Appearing and Disappearing as they
-// come and go on the screen, and puts DisplayAlert and DisplayActionSheet up as prompts (Stubs.Phone) for the user.
+// come and go on the screen, makes the renderers the app exports for their views, and puts DisplayAlert and
+// DisplayActionSheet up as prompts (Stubs.Phone) for the user.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -37,9 +38,20 @@ namespace Xamarin.Forms
             Device.Info = new AndroidDeviceInfo(activity.Resources.DisplayMetrics);
             Device.SetIdiom(TargetIdiom.Phone);
             DependencyService.Register<ISystemResourcesProvider, AndroidSystemResourcesProvider>();
-            // No renderers to register; this also hands the app's assemblies to DependencyService, which takes their
+            // The renderers the app's assemblies export; this also hands them to DependencyService, which takes their
             // [assembly: Dependency] types.
-            Registrar.RegisterAll(new Type[0]);
+            Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+        }
+
+        internal static void SendViewInitialized(VisualElement view, global::Android.Views.View nativeView) =>
+            ViewInitialized?.Invoke(view, new ViewInitializedEventArgs { View = view, NativeView = nativeView });
+    }
+
+    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
+    public sealed class ExportRendererAttribute : HandlerAttribute
+    {
+        public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
+        {
         }
     }
 
@@ -190,6 +202,7 @@ namespace Xamarin.Forms.Platform.Android
             application.PropertyChanged += OnApplicationPropertyChanged;
             application.ModalPushed += OnModalChanged;
             application.ModalPopped += OnModalChanged;
+            application.PageAppearing += OnPageAppearing;
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, OnAlert);
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, OnActionSheet);
             Update();
@@ -205,6 +218,7 @@ namespace Xamarin.Forms.Platform.Android
             application.PropertyChanged -= OnApplicationPropertyChanged;
             application.ModalPushed -= OnModalChanged;
             application.ModalPopped -= OnModalChanged;
+            application.PageAppearing -= OnPageAppearing;
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
         }
@@ -214,6 +228,9 @@ namespace Xamarin.Forms.Platform.Android
             if (e.PropertyName == nameof(Application.MainPage))
                 Update();
         }
+
+        // A page (or popup) comes on screen: its views that have a renderer get one.
+        void OnPageAppearing(object sender, Page page) => Renderers.Create(page);
 
         void OnModalChanged(object sender, ModalEventArgs e) => Update();
         void OnNavigation(object sender, EventArgs e) => Update();
@@ -257,12 +274,95 @@ namespace Xamarin.Forms.Platform.Android
                 tabs.CurrentPageChanged += OnNavigation;
         }
 
-        void OnAlert(Page sender, AlertArguments arguments) =>
+        // Android builds the dialog on the thread that asks for it, which throws on any thread but the main one.
+        static void CheckMainThread()
+        {
+            if (!MainThread.Instance.IsCurrent)
+                throw new InvalidOperationException("Can't create handler inside thread that has not called Looper.prepare()");
+        }
+
+        void OnAlert(Page sender, AlertArguments arguments)
+        {
+            CheckMainThread();
             Phone.Ask(arguments.Title, arguments.Message, arguments.Accept, arguments.Cancel)
                 .ContinueWith(answer => MainThread.Instance.Post(_ => arguments.SetResult(answer.Result == arguments.Accept), null));
+        }
 
-        void OnActionSheet(Page sender, ActionSheetArguments arguments) =>
+        void OnActionSheet(Page sender, ActionSheetArguments arguments)
+        {
+            CheckMainThread();
             Phone.Ask(arguments.Title, null, new[] { arguments.Destruction }.Concat(arguments.Buttons).Concat(new[] { arguments.Cancel }).ToArray())
                 .ContinueWith(answer => MainThread.Instance.Post(_ => arguments.SetResult(answer.Result), null));
+        }
+    }
+}
+
+namespace Xamarin.Forms.Platform.Android
+{
+    public interface IVisualElementRenderer : IRegisterable
+    {
+        global::Android.Views.View View { get; }
+        void SetElement(VisualElement element);
+    }
+
+    public class ElementChangedEventArgs<TElement> : EventArgs where TElement : Element
+    {
+        public ElementChangedEventArgs(TElement newElement)
+        {
+            NewElement = newElement;
+        }
+
+        public TElement NewElement { get; }
+    }
+
+    /// <summary>A native view (this group) holding the native control that shows a Forms view.</summary>
+    public abstract class ViewRenderer<TView, TNativeView> : global::Android.Views.ViewGroup, IVisualElementRenderer
+        where TView : View where TNativeView : global::Android.Views.View
+    {
+        protected ViewRenderer(Context context) : base(context)
+        {
+        }
+
+        public TView Element { get; private set; }
+        public TNativeView Control { get; private set; }
+        public global::Android.Views.View View => this;
+
+        public void SetElement(VisualElement element)
+        {
+            Element = (TView)element;
+            Element.PropertyChanged += OnElementPropertyChanged;
+            OnElementChanged(new ElementChangedEventArgs<TView>(Element));
+            Forms.SendViewInitialized(element, this);
+        }
+
+        protected virtual void OnElementChanged(ElementChangedEventArgs<TView> e) { }
+        protected virtual void OnElementPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) { }
+
+        protected void SetNativeControl(TNativeView control)
+        {
+            Control = control;
+            Children.Add(control);
+        }
+    }
+
+    /// <summary>The renderers made for the views on screen: one for each view whose type has an [ExportRenderer].</summary>
+    static class Renderers
+    {
+        static readonly System.Runtime.CompilerServices.ConditionalWeakTable<VisualElement, IVisualElementRenderer> made =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
+
+        public static IVisualElementRenderer Get(VisualElement element) => made.TryGetValue(element, out var renderer) ? renderer : null;
+
+        public static void Create(Element element)
+        {
+            if (element is VisualElement visual && Get(visual) == null
+                && Registrar.Registered.GetHandlerForObject<IVisualElementRenderer>(visual, Forms.Context) is IVisualElementRenderer renderer)
+            {
+                made.Add(visual, renderer);
+                renderer.SetElement(visual);
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+                Create(child);
+        }
     }
 }

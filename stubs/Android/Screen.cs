@@ -14,6 +14,7 @@ using Rg.Plugins.Popup.Services;
 using SlideOverKit;
 using Xamarin.Forms;
 using Xamarin.Forms.GoogleMaps;
+using Xamarin.Forms.Platform.Android;
 using Page = Xamarin.Forms.Page;
 
 namespace Stubs
@@ -37,6 +38,8 @@ namespace Stubs
             public int Layer;
             public List<string> Row;
             string lastLabel;
+            /// <summary>A check box is also named by the label that follows it.</summary>
+            Target lastCheck;
 
             void Line(int depth, string line)
             {
@@ -76,7 +79,14 @@ namespace Stubs
                 }
                 if (page is NavigationPage)
                 {
-                    Page(((NavigationPage)page).CurrentPage, depth);
+                    // The navigation bar's back arrow of a pushed page.
+                    var current = ((NavigationPage)page).CurrentPage;
+                    if (page.Navigation.NavigationStack.Count > 1 && NavigationPage.GetHasNavigationBar(current) && NavigationPage.GetHasBackButton(current))
+                    {
+                        Line(depth + 1, "toolbar [←] #NavigationBack");
+                        Add(new Target { Tap = () => ((NavigationPage)page).PopAsync() }, "←", "NavigationBack");
+                    }
+                    Page(current, depth);
                     return;
                 }
                 if (page is MultiPage<Page> tabs)
@@ -111,12 +121,15 @@ namespace Stubs
                             return;
                         Line(depth, tapped == null ? text : "<" + text + ">");
                         lastLabel = text;
+                        if (lastCheck != null)
+                            lastCheck.Names = lastCheck.Names.Append(text.Trim()).ToArray();
+                        lastCheck = null;
                         if (tapped != null)
                             Add(new Target { Tap = tapped }, text, label.AutomationId, label.StyleId);
                         return;
                     case Button button:
-                        Line(depth, "[" + Flat(button.Text) + "]" + (button.IsEnabled ? "" : " (disabled)"));
-                        Add(new Target { Tap = button.IsEnabled ? button.SendClicked : (Action)null }, button.Text, button.AutomationId, button.StyleId);
+                        Line(depth, "[" + Flat(string.IsNullOrEmpty(button.Text) ? button.ImageSource?.ToString() : button.Text) + "]" + (button.IsEnabled ? "" : " (disabled)"));
+                        Add(new Target { Tap = button.IsEnabled ? button.SendClicked : (Action)null }, button.Text, button.AutomationId, button.StyleId, button.ImageSource?.ToString());
                         return;
                     case ImageButton imageButton:
                         Line(depth, "[image " + (imageButton.AutomationId ?? imageButton.StyleId ?? imageButton.Source?.ToString()) + "]");
@@ -135,12 +148,13 @@ namespace Stubs
                         }, input.Placeholder, input.AutomationId, input.StyleId, lastLabel);
                         return;
                     case Switch toggle:
-                        Line(depth, "switch " + (toggle.IsToggled ? "on" : "off") + Ids(toggle));
-                        Add(new Target { Tap = () => toggle.IsToggled = !toggle.IsToggled, Pick = s => toggle.IsToggled = s == "on" }, toggle.AutomationId, toggle.StyleId, lastLabel);
+                        Line(depth, "switch " + (toggle.IsToggled ? "on" : "off") + Ids(toggle) + (toggle.IsEnabled ? "" : " (disabled)"));
+                        if (toggle.IsEnabled)
+                            Add(new Target { Tap = () => toggle.IsToggled = !toggle.IsToggled, Pick = s => toggle.IsToggled = s == "on" }, toggle.AutomationId, toggle.StyleId, lastLabel);
                         return;
                     case CheckBox check:
                         Line(depth, (check.IsChecked ? "[x]" : "[ ]") + Ids(check));
-                        Add(new Target { Tap = () => check.IsChecked = !check.IsChecked, Pick = s => check.IsChecked = s == "on" }, check.AutomationId, check.StyleId, lastLabel);
+                        Add(lastCheck = new Target { Tap = () => check.IsChecked = !check.IsChecked, Pick = s => check.IsChecked = s == "on" }, check.AutomationId, check.StyleId, lastLabel);
                         return;
                     case Picker picker:
                         Line(depth, "picker \"" + picker.Title + "\": " + (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "") + Ids(picker) + " {" + string.Join(" | ", picker.Items) + "}");
@@ -186,6 +200,8 @@ namespace Stubs
                         if (carousel.Position >= 0 && carousel.Position < items.Count)
                         {
                             Line(depth, "carousel " + (carousel.Position + 1) + "/" + items.Count + ":");
+                            // A swipe: "pick carousel N" shows the N-th item.
+                            Add(new Target { Pick = s => carousel.Position = int.Parse(s) - 1 }, carousel.AutomationId, carousel.StyleId, "carousel");
                             Walk(Templated(carousel, carousel.ItemTemplate, items[carousel.Position]), depth + 1);
                         }
                         return;
@@ -193,14 +209,9 @@ namespace Stubs
                         CollectionRows(itemsView, depth);
                         return;
                 }
-                if (element.GetType().FullName == "ValtaRen.Core.Controls.NativeListView")
+                if (element is VisualElement rendered && Renderers.Get(rendered) is IVisualElementRenderer renderer)
                 {
-                    Line(depth, "list:");
-                    foreach (var item in Items((IEnumerable)element.GetType().GetProperty("Items").GetValue(element)))
-                    {
-                        Line(depth + 1, "- " + item);
-                        Add(new Target { Tap = () => element.GetType().GetMethod("NotifyItemSelected").Invoke(element, new[] { item }) }, item.ToString());
-                    }
+                    Native(renderer.View, depth);
                     return;
                 }
                 if (element is View view && Row == null && Taps(view).Length > 0)
@@ -218,6 +229,33 @@ namespace Stubs
                     return;
                 }
                 Children(element, depth);
+            }
+
+            /// <summary>A native view a renderer made: its texts, and a list's rows, which a tap clicks.</summary>
+            void Native(global::Android.Views.View view, int depth)
+            {
+                switch (view)
+                {
+                    case global::Android.Widget.TextView text:
+                        if (!string.IsNullOrWhiteSpace(text.Text))
+                            Line(depth, Flat(text.Text));
+                        break;
+                    case global::Android.Widget.ListView list:
+                        Line(depth, "list:");
+                        var rows = list.Rows();
+                        for (var i = 0; i < rows.Count; i++)
+                        {
+                            var (row, position) = (rows[i], i);
+                            var texts = Collect(() => Native(row, 0));
+                            Line(depth + 1, "- " + string.Join(" · ", texts));
+                            Add(new Target { Tap = () => list.PerformItemClick(row, position, list.Adapter.GetItemId(position)) }, new[] { string.Join(" · ", texts) }.Concat(texts).ToArray());
+                        }
+                        break;
+                    case global::Android.Views.ViewGroup group:
+                        foreach (var child in group.Children)
+                            Native(child, depth);
+                        break;
+                }
             }
 
             void Children(Element element, int depth)

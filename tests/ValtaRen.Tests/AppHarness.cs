@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -20,6 +21,9 @@ namespace ValtaRen.Tests
     {
         readonly Process process;
 
+        /// <summary>The lines the server printed: each request it keeps is one JSON line.</summary>
+        public List<string> Output { get; } = new List<string>();
+
         public string Url { get; }
 
         public ServerFixture()
@@ -32,7 +36,7 @@ namespace ValtaRen.Tests
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
             });
-            process.OutputDataReceived += (s, e) => { };
+            process.OutputDataReceived += (s, e) => { lock (Output) if (e.Data != null) Output.Add(e.Data); };
             process.ErrorDataReceived += (s, e) => { };
             process.BeginOutputReadLine();
             process.BeginErrorReadLine();
@@ -78,10 +82,10 @@ namespace ValtaRen.Tests
         public string Home { get; }
 
         /// <summary>Starts the app against the server at serverUrl, with its own empty data folder, and waits until it
-        /// is idle unless told not to.</summary>
-        public AppHarness(string serverUrl, bool waitIdle = true)
+        /// is idle unless told not to; given the home of an app run before, the app starts again on its data.</summary>
+        public AppHarness(string serverUrl, bool waitIdle = true, string home = null)
         {
-            Home = Path.Combine(Path.GetTempPath(), "valtaren-phone-" + Path.GetRandomFileName());
+            Home = home ?? Path.Combine(Path.GetTempPath(), "valtaren-phone-" + Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(Home, "Documents"));
             Environment.SetEnvironmentVariable("HOME", Home);
             Environment.SetEnvironmentVariable("VALTAREN_SERVER_URL", serverUrl);

@@ -1,3 +1,4 @@
+using System.Threading.Tasks;
 using ValtaRen.Core.Security.Data;
 
 namespace ValtaRen.Core.Interfaces
@@ -12,7 +13,7 @@ namespace ValtaRen.Core.Interfaces
         /// <summary>
         /// Init the DB if it doesn't exist, copy it in a local path ready to be used
         /// </summary>
-        void InitializeDB();
+        Task InitializeDB();
 
         /// <summary>
         /// Copy BDD with data for debug

@@ -26,7 +26,7 @@ namespace ValtaRen.Core.Model
 
         [Secure]
         [JsonProperty("imageFile")]
-        public ImageSource ImageFile { get; set; }
+        public byte[] ImageFile { get; set; }
 
         //Json ignore car il pointe sur une partie de lui même, ce qui bloque le json2file
         [Secure]

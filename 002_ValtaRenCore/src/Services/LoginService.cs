@@ -137,7 +137,8 @@ namespace ValtaRen.Core.Services
                 connection.DeleteAll<UserLogin>();
                 connection.SecureInsert(userLogin);
 
-                LastLogguedUser = userLogin;
+                // SecureInsert leaves userLogin encrypted: the last user is read back in clear.
+                LastLogguedUser = connection.SecureGetAll<UserLogin>().SingleOrDefault();
             }
         }
 

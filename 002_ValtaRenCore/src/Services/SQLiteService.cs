@@ -41,7 +41,7 @@ namespace ValtaRen.Core.Services
         /// Uses its own connection and disposes it before the flag is set. The flag is set only
         /// when the upgrade completes without throwing.
         /// </summary>
-        public async void InitializeDB()
+        public async Task InitializeDB()
         {
             using (var connection = new SQLiteConnectionSecure(configuration))
             {

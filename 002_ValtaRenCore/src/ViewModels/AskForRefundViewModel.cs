@@ -197,13 +197,6 @@ namespace ValtaRen.Core.ViewModels
         {
             MainViewModel = mainViewModel;
             AskForRefund = new AskForRefund();
-            AskForRefund.RefundInfos = new RefundInfo()
-            {
-                BirthDate = DateTime.ParseExact(mainViewModel.CurrentBeneficiary.BirthDate, "dd/MM/yyyy", CultureInfo.InvariantCulture),
-                BirthRank = int.Parse(mainViewModel.CurrentBeneficiary.BirthRank),
-                INSEE = mainViewModel.CurrentBeneficiary.INSEE.Replace(" ", "").Substring(0, 13),
-                InseeKey = mainViewModel.CurrentBeneficiary.INSEE.Replace(" ", "").Substring(13, 2)
-            };
         }
         #endregion
 
@@ -211,6 +204,14 @@ namespace ValtaRen.Core.ViewModels
 
         public void Initialize()
         {
+            // The beneficiary chosen before this page appears is the one the request is for.
+            AskForRefund.RefundInfos = new RefundInfo()
+            {
+                BirthDate = DateTime.ParseExact(MainViewModel.CurrentBeneficiary.BirthDate, "dd/MM/yyyy", CultureInfo.InvariantCulture),
+                BirthRank = int.Parse(MainViewModel.CurrentBeneficiary.BirthRank),
+                INSEE = MainViewModel.CurrentBeneficiary.INSEE.Replace(" ", "").Substring(0, 13),
+                InseeKey = MainViewModel.CurrentBeneficiary.INSEE.Replace(" ", "").Substring(13, 2)
+            };
             GetProfessionals();
         }
 

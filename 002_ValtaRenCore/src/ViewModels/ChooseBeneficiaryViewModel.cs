@@ -18,7 +18,6 @@ namespace ValtaRen.Core.ViewModels
         string _nextPageTitle;
         ObservableCollection<Beneficiary> _listBeneficiary;
         Beneficiary _selectedBeneficiary;
-        Beneficiary lastBenefSelected;
 
         #endregion
 
@@ -42,8 +41,6 @@ namespace ValtaRen.Core.ViewModels
         /// </summary>
         public ChooseBeneficiaryViewModel(MainViewModel mainViewModel, string nextPageTitle):this(mainViewModel)
         {
-            // Garder en mémoire l'assuré sélectionné actuellement, au cas où l'ancien (encore affiché à l'écran) serait sélectionné de nouveau
-            lastBenefSelected = MainViewModel.CurrentBeneficiary; 
             NextPageTitle = nextPageTitle;
             ListBeneficiary = new ObservableCollection<Beneficiary>(MainViewModel.CurrentCard.Beneficiaries.ToList());
         }
@@ -86,10 +83,8 @@ namespace ValtaRen.Core.ViewModels
             get => _selectedBeneficiary;
             set
             {
-                // Reselecting the beneficiary shown when the picker opened does nothing;
-                // lastBenefSelected is never updated, so switching back to that member after
-                // picking another one is also ignored.
-                if (value != null && lastBenefSelected != value)
+                // Reselecting the current beneficiary does nothing.
+                if (value != null && MainViewModel.CurrentBeneficiary != value)
                 {
                     _selectedBeneficiary = value;
                     // Assigned before raising the change, so handlers of SelectedBeneficiary

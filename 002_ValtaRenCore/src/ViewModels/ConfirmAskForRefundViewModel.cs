@@ -192,7 +192,10 @@ namespace ValtaRen.Core.ViewModels
                     {
                         // Values are copied onto the request only after the user confirms;
                         // cancelling leaves AskForRefund unchanged.
-                        AskForRefund.ImageFile = ImageSource;
+                        var bill = new MemoryStream();
+                        using (var stream = await ((StreamImageSource)ImageSource).Stream(System.Threading.CancellationToken.None))
+                            stream.CopyTo(bill);
+                        AskForRefund.ImageFile = bill.ToArray();
 
                         // An empty address or body keeps whatever the request already held rather
                         // than clearing it.

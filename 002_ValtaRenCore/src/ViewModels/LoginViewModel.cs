@@ -522,9 +522,9 @@ namespace ValtaRen.Core.ViewModels
                 if (ValidateForm())
                 {
                     string pwdToSend;
-                    // The partner named here receives a SHA-512 hash of the password; every other
-                    // partner receives the password as typed. A null Partner throws here.
-                    if (Partner.Name == "Velronia")
+                    // The partner named here (names are stored upper-cased) receives a SHA-512 hash of
+                    // the password; every other partner receives the password as typed. A null Partner throws here.
+                    if (string.Equals(Partner.Name, "Velronia", StringComparison.OrdinalIgnoreCase))
                     {
                         pwdToSend = CryptoService.ComputeHash512(Password);
                     }

@@ -178,6 +178,7 @@ namespace ValtaRen.Core.ViewModels
 					_currentBeneficiary = value;
 					GetGarantys();		// Get Garantys for a beneficiary
 					RaisePropertyChanged(nameof(CurrentBeneficiary));
+					RaisePropertyChanged(nameof(Name));
 				}
 			}
 		}

@@ -120,14 +120,17 @@ namespace ValtaRen.Core.ViewModels
                 {
                     PartnairId = MainViewModel.CurrentCard.Id
                 };
-                // Blocks on the web call with .Result, run off the main thread so that its
-                // continuations do not wait for the blocked main thread. IsBusy is reset in the finally block even
-                // if this throws.
-                var response = System.Threading.Tasks.Task.Run(() => WebService.GetNews(request)).Result;
+                // Blocks on the web call, run off the main thread so that its continuations do not wait for the
+                // blocked main thread. Offline, the call throws and only the offline notice is shown.
+                var response = System.Threading.Tasks.Task.Run(() => WebService.GetNews(request)).GetAwaiter().GetResult();
                 // async void: error alerts run without being awaited, and News is assigned even
                 // for non-OK responses.
                 HandleWSGetNews(response);
                 News = response.Data;
+                IsOnline = ConnectionsService.CheckConnectionInternet();
+            }
+            catch (WebServiceException)
+            {
                 IsOnline = ConnectionsService.CheckConnectionInternet();
             }
             finally

@@ -6,6 +6,7 @@ using MvvmCross.Platform;
 using Xamarin.Forms;
 using ValtaRen.Core.Model;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace ValtaRen.Core.ViewModels
 {
@@ -171,9 +172,13 @@ namespace ValtaRen.Core.ViewModels
             using (var conn = SQLiteService.CreateConnection())
             {
                 var daoUserInfo = new UserInfoDao(conn);
-                // Assumes at least one stored user info row; with an empty table this index
-                // throws.
-                var infoUser = daoUserInfo.GetUserInfo()[0];
+                // No stored user info before the first sign-in (tutorial opened from the login
+                // page): the options stay as they are.
+                var infoUser = daoUserInfo.GetUserInfo().FirstOrDefault();
+                if (infoUser == null)
+                {
+                    return;
+                }
                 // A feature is on unless its resource label appears in DisabledFonctions. The
                 // shared Partner object is changed in place.
                 Partner.HasRefundOption = infoUser.DisabledFonctions.Contains(AppResources.Login_DerniersRemboursements) ? false : true;

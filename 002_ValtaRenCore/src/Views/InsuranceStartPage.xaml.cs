@@ -34,8 +34,9 @@ namespace ValtaRen.Core.Views
             // Each appearance resets acceptance, so returning to this page requires accepting the
             // terms again.
             ViewModel.IsChecked = false;
-            // Subscriptions are added on every appearance; only "CloseStartPage" is unsubscribed
-            // in OnDisappearing, and under a different sender type.
+            // "CloseStartPage" stays subscribed while the list is on top, so it is renewed here;
+            // the two GOTO messages are removed in OnDisappearing.
+            MessagingCenter.Unsubscribe<InsuranceListPage>(this, "CloseStartPage");
             MessagingCenter.Subscribe<InsuranceListPage>(this, "CloseStartPage", (sender) =>
             {
                 NavigationService.ClosePage(Navigation, this);
@@ -70,12 +71,17 @@ namespace ValtaRen.Core.Views
         protected override void OnDisappearing()
         {
             MessagingCenter.Unsubscribe<MenuSelectionPopup>(this, "CloseStartPage");
+            MessagingCenter.Unsubscribe<InsuranceStartPage>(this, "GOTO_LOGIN_PAGE");
+            MessagingCenter.Unsubscribe<InsuranceStartPage>(this, "GOTO_INSURANCELIST_PAGE");
         }
 
         async void NextPageClick(object sender, EventArgs args)
         {
-            // The continue label is tappable even at opacity 0, so this runs whether or not the
-            // terms were accepted.
+            // The continue label is tappable even at opacity 0: nothing happens until the terms are accepted.
+            if (!ViewModel.IsChecked)
+            {
+                return;
+            }
             if (ConfigurationSettings.IsMB)
             {
                 MessagingCenter.Send(this, "GOTO_LOGIN_PAGE");

@@ -68,10 +68,13 @@ namespace ValtaRen.Core.Views
         private async void OnLoginSuccessful()
         {
 			// Refunds and practitioners are loaded before any navigation so they are stored for
-			// offline use.
-			await ViewModel.LoadMyRefunds();
+			// offline use; an offline sign-in keeps the stored ones.
+			if (!ViewModel.LoginService.IsLogguedOffline)
+			{
+				await ViewModel.LoadMyRefunds();
 
-			await ViewModel.LoadProfessionnelsFromWS();
+				await ViewModel.LoadProfessionnelsFromWS();
+			}
 
 			using (var conn = ViewModel.SQLiteService.CreateConnection())
             {

@@ -35,6 +35,12 @@ namespace ValtaRen.Core.Views
             }
         }
 
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            ViewModel.IsOfflineMode();
+        }
+
         protected override void OnDisappearing()
         {
 

@@ -88,7 +88,7 @@ namespace ValtaRen.Core.Views
 		}
 
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Style", "IDE0051:Supprimer les membres privés non utilisés", Justification = "<En attente>")]
-		private void Handle_Toggled(object sender, ToggledEventArgs e)
+		private async void Handle_Toggled(object sender, ToggledEventArgs e)
 		{
 			// Turning "near me" on clears the typed city and location, so only one search
 			// criterion is active at a time.
@@ -101,11 +101,10 @@ namespace ValtaRen.Core.Views
 
 
 
-			Task<PermissionStatus> permissionStatus = GeolocationService.RequestLocalisationPermissionAsync();
+			PermissionStatus permissionStatus = await GeolocationService.RequestLocalisationPermissionAsync();
 
 			Console.WriteLine("IsEnabled : " + GeolocationService.IsGPSEnabled() + " - IsAvailable : " + GeolocationService.IsGPSAvailable());
-			// Reading Result blocks the UI thread until the permission request finishes.
-			if (GeolocationService.IsGPSEnabled() && permissionStatus.Result == PermissionStatus.Granted)
+			if (GeolocationService.IsGPSEnabled() && permissionStatus == PermissionStatus.Granted)
 			{
 				ViewModel.IsNearToggled = e.Value;
 			}

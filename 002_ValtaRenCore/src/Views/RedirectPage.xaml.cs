@@ -81,7 +81,7 @@ namespace ValtaRen.Core.Views
                     ViewModel.Partner = InsuranceListPage.ViewModel.Partner;
                 }
             };
-            navigationservice.ShowPageAbove(Navigation, InsuranceListPage);
+            navigationservice.ShowPageOnSameLevel(Navigation, this, InsuranceListPage);
         }
     }
 }

@@ -45,9 +45,9 @@ namespace ValtaRen.Core.Views
 			else
 			{
 				ViewModel.CleanEmailChoice();
-				// The alert is fired on a background task and not awaited, so this handler returns
-				// without waiting for the member to dismiss it.
-				Task.Run(() => DisplayAlert("Email non renseigné", "Aucune adresse mail n'est disponible pour ce professionnel de santé", "Ok"));
+				// The alert is not awaited, so this handler returns without waiting for the member to
+				// dismiss it.
+				Device.BeginInvokeOnMainThread(() => DisplayAlert("Email non renseigné", "Aucune adresse mail n'est disponible pour ce professionnel de santé", "Ok"));
 			}
 		}
        

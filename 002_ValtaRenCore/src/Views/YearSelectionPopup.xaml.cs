@@ -38,7 +38,7 @@ namespace ValtaRen.Core.Views
             // reads.
             MainViewModel.PractitionerView.ViewModel.UpdateCurrentCard();
             MainViewModel.GuaranteesView.ViewModel.UpdateCard();
-            MainViewModel.InsuranceView.ViewModel.CurrentCard = e.SelectedItem as Model.Card;
+            MainViewModel.InsuranceView.ViewModel.UpdateCurrentCard();
             await Navigation.PopPopupAsync();
         }
     }
