@@ -2,6 +2,7 @@
 // leaving and coming back) and look at the Xamarin.Forms pages on the screen.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Android.App;
@@ -18,8 +19,16 @@ namespace Stubs
 
         /// <summary>Creates the app's [Application] and calls OnCreate, then takes its main launcher activity through
         /// OnCreate, OnStart and OnResume, on the main thread.</summary>
-        public static void Launch(Assembly app) => MainThread.Instance.Run(() =>
+        public static void Launch(Assembly app)
         {
+            MainThread.Instance.MarkIdleWorkers();
+            MainThread.Instance.Run(() => Start(app));
+        }
+
+        static void Start(Assembly app)
+        {
+            // The phone's language.
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = new CultureInfo("fr-FR");
             var types = app.GetTypes();
             Application = (Application)Activator.CreateInstance(types.Single(t => t.GetCustomAttribute<ApplicationAttribute>() != null), IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
             Application.OnCreate();
@@ -28,7 +37,7 @@ namespace Stubs
             Activity.OnCreate(null);
             Activity.OnStart();
             Activity.OnResume();
-        });
+        }
 
         /// <summary>The back key; when the activity finishes, it is paused, stopped and destroyed.</summary>
         public static void Back() => MainThread.Instance.Run(() =>

@@ -108,6 +108,19 @@ namespace Stubs
 
         /// <summary>Returns true once the main thread has had nothing to do, with no HTTP request or thread-pool work
         /// pending, for the quiet time; false if that did not happen before the timeout.</summary>
+        int idleWorkers;
+
+        /// <summary>Thread-pool threads running work, the caller's own thread left out.</summary>
+        static int BusyWorkers()
+        {
+            ThreadPool.GetMaxThreads(out var max, out _);
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            return max - available - (Thread.CurrentThread.IsThreadPoolThread ? 1 : 0);
+        }
+
+        /// <summary>Called before the app starts: the thread-pool threads busy then are not the app's work (its Task.Run).</summary>
+        public void MarkIdleWorkers() => idleWorkers = BusyWorkers();
+
         public bool WaitIdle(int timeoutMilliseconds = 30000, int quietMilliseconds = 200)
         {
             var clock = Stopwatch.StartNew();
@@ -116,7 +129,7 @@ namespace Stubs
             {
                 bool busy;
                 lock (sync) busy = running || queue.Count > 0;
-                if (busy || Volatile.Read(ref httpRequests) > 0 || ThreadPool.PendingWorkItemCount > 0)
+                if (busy || Volatile.Read(ref httpRequests) > 0 || ThreadPool.PendingWorkItemCount > 0 || BusyWorkers() > idleWorkers)
                     quietSince = clock.ElapsedMilliseconds;
                 else if (clock.ElapsedMilliseconds - quietSince >= quietMilliseconds)
                     return true;

@@ -125,7 +125,7 @@ namespace Xamarin.Essentials
     {
         public static Task OpenAsync(Location location, MapLaunchOptions options)
         {
-            Phone.Tell("map: " + location.Latitude + ", " + location.Longitude + " " + options.Name);
+            Phone.Tell(FormattableString.Invariant($"map: {location.Latitude}, {location.Longitude} {options.Name}"));
             return Task.CompletedTask;
         }
     }

@@ -8,7 +8,9 @@ using System.Net.Http;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
+using ValtaRen.Core.Resources;
 using Xunit;
 
 // Xamarin.Forms, MvvmCross's IoC and the device are process-wide: one test at a time.
@@ -52,6 +54,20 @@ namespace ValtaRen.Tests
                     {
                     }
                 }
+        }
+
+        /// <summary>The body of the request of this kind (RBT, PEC, TP) the server kept and printed, that matches.</summary>
+        public JObject Received(string kind, Func<JObject, bool> match)
+        {
+            for (var clock = Stopwatch.StartNew(); clock.Elapsed < TimeSpan.FromSeconds(10); Thread.Sleep(50))
+            {
+                string[] lines;
+                lock (Output) lines = Output.ToArray();
+                var found = lines.Where(l => l.StartsWith("{\"demande\":\"" + kind + "-")).Select(l => (JObject)JObject.Parse(l)["recu"]).FirstOrDefault(match);
+                if (found != null)
+                    return found;
+            }
+            throw new Xunit.Sdk.XunitException("no " + kind + " request received");
         }
 
         public static int FreePort()
@@ -108,6 +124,42 @@ namespace ValtaRen.Tests
 
         /// <summary>An app whose back end cannot be reached (a closed port).</summary>
         public static AppHarness WithoutServer() => new AppHarness("http://127.0.0.1:" + ServerFixture.FreePort());
+
+        /// <summary>From a first start: accepts the terms and taps the partner in the list.</summary>
+        public static AppHarness ChoosePartner(string serverUrl, string partner)
+        {
+            var app = new AppHarness(serverUrl);
+            app.WaitFor("page InsuranceStartPage");
+            app.Pick("AcceptTermsOfUseSwitch", "on");
+            app.Tap(AppResources.InsuranceStartPage_TextButton);
+            app.WaitFor(partner);
+            app.Tap(partner);
+            return app;
+        }
+
+        /// <summary>Signs in from a first start, or given the home of an app run before, on its LoginPage with the login
+        /// it kept; waits for next.</summary>
+        public static AppHarness SignIn(string serverUrl, string partner = "RENVEFEN", string login = "jdupont", string password = "Renvefen2026!",
+            string home = null, string next = "page TutorialPage")
+        {
+            var app = home == null ? ChoosePartner(serverUrl, partner) : new AppHarness(serverUrl, home: home);
+            app.WaitFor("page LoginPage");
+            if (home == null)
+                app.Type("LoginPageUsernameInput", login);
+            app.Type("LoginPagePasswordInput", password);
+            app.Tap(AppResources.LoginPage_LoginButton);
+            app.WaitFor(next);
+            return app;
+        }
+
+        /// <summary>Signs in from a first start and skips the tutorial.</summary>
+        public static AppHarness SignInToMainPage(string serverUrl, string partner = "RENVEFEN", string login = "jdupont", string password = "Renvefen2026!")
+        {
+            var app = SignIn(serverUrl, partner, login, password);
+            app.Tap("TutorielPageNextOrEndBtn");
+            app.WaitFor("page MainPage");
+            return app;
+        }
 
         public string Screen => Stubs.Screen.Text();
 

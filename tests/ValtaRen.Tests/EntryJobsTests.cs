@@ -20,35 +20,10 @@ namespace ValtaRen.Tests
 
         static bool AnalyticsCollection => Firebase.Analytics.FirebaseAnalytics.GetInstance(null).CollectionEnabled;
 
-        /// <summary>From a first start: accepts the terms, picks the insurer and signs in.</summary>
-        AppHarness SignIn(string insurer, string login, string password, string next = "page TutorialPage")
-        {
-            var app = new AppHarness(server.Url);
-            app.WaitFor("page InsuranceStartPage");
-            app.Pick("AcceptTermsOfUseSwitch", "on");
-            app.Tap(AppResources.InsuranceStartPage_TextButton);
-            app.WaitFor(insurer);
-            app.Tap(insurer);
-            app.WaitFor("page LoginPage");
-            app.Type("LoginPageUsernameInput", login);
-            app.Type("LoginPagePasswordInput", password);
-            app.Tap(AppResources.LoginPage_LoginButton);
-            app.WaitFor(next);
-            return app;
-        }
-
-        AppHarness SignInToMainPage(string insurer = "RENVEFEN", string login = "jdupont", string password = "Renvefen2026!")
-        {
-            var app = SignIn(insurer, login, password);
-            app.Tap("TutorielPageNextOrEndBtn");
-            app.WaitFor("page MainPage");
-            return app;
-        }
-
         [Fact]
         public void StartRoutingSendsReturningUserToLoginWithLastLogin()
         {
-            var home = SignIn("RENVEFEN", "jdupont", "Renvefen2026!").Home;
+            var home = AppHarness.SignIn(server.Url).Home;
             var screen = new AppHarness(server.Url, home: home).WaitFor("page LoginPage");
             Assert.Contains("jdupont #LoginPageUsernameInput", screen);
         }
@@ -74,12 +49,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void InsuranceListLeadsToRedirectPageWhichOpensTheStoreOrLetsPickAnother()
         {
-            var app = new AppHarness(server.Url);
-            app.WaitFor("page InsuranceStartPage");
-            app.Pick("AcceptTermsOfUseSwitch", "on");
-            app.Tap(AppResources.InsuranceStartPage_TextButton);
-            app.WaitFor("CAISSE SOLVANE");
-            app.Tap("CAISSE SOLVANE");
+            var app = AppHarness.ChoosePartner(server.Url, "CAISSE SOLVANE");
             app.WaitFor("page RedirectPage");
             Assert.Contains("log: store opened", app.Tap("StoreButton"));
             app.Tap("ChangePartnerButton");
@@ -92,7 +62,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void SignInOpensTutorialFirstThenMainPage()
         {
-            var app = SignInToMainPage();
+            var app = AppHarness.SignInToMainPage(server.Url);
             app.Tap("HideableToolBarLogoutItem");
             app.WaitFor("page LoginPage");
             app.Type("LoginPagePasswordInput", "Renvefen2026!");
@@ -103,7 +73,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void TutorialShowsCookiePageOnFirstSignInAndFinishesOnMainPage()
         {
-            var app = SignIn("RENVEFEN", "jdupont", "Renvefen2026!");
+            var app = AppHarness.SignIn(server.Url);
             Assert.Contains("carousel 1/9:", app.WaitFor(AppResources.CookiesAccept));
             Assert.Contains("carousel 2/9:", app.Pick("carousel", "2"));
             Assert.Contains("[" + AppResources.TutorialPage_TextButtonEnd + "]", app.Pick("carousel", "9"));
@@ -117,7 +87,7 @@ namespace ValtaRen.Tests
             Stubs.Phone.FingerprintAvailable = true;
             try
             {
-                var app = SignInToMainPage();
+                var app = AppHarness.SignInToMainPage(server.Url);
                 app.Tap("HideableToolBarSettingsItem");
                 Assert.DoesNotContain(AppResources.Settings_Fingerprint_Detail, app.WaitFor("page SettingsPage"));
                 app.Pick(AppResources.Settings_Fingerprint, "on");
@@ -141,7 +111,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void CookiesConsentIsStoredAndReachesAnalytics()
         {
-            var app = SignInToMainPage();
+            var app = AppHarness.SignInToMainPage(server.Url);
             app.Tap("HideableToolBarCookiesItem");
             app.WaitFor("page CookiesPage");
             app.Pick(AppResources.CookiesAccept, "on");
@@ -156,7 +126,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void LegalNoticeShowsTheSignedInUsersTerms()
         {
-            var app = SignInToMainPage("VELRONIA", "cbernard", "Velronia#7");
+            var app = AppHarness.SignInToMainPage(server.Url, "VELRONIA", "cbernard", "Velronia#7");
             app.Tap("HideableToolBarLegalMentionsItem");
             app.WaitFor("web: https://velronia.example/mentions-legales");
         }
@@ -166,12 +136,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void EmptyFieldsAreRefused()
         {
-            var app = new AppHarness(server.Url);
-            app.WaitFor("page InsuranceStartPage");
-            app.Pick("AcceptTermsOfUseSwitch", "on");
-            app.Tap(AppResources.InsuranceStartPage_TextButton);
-            app.WaitFor("RENVEFEN");
-            app.Tap("RENVEFEN");
+            var app = AppHarness.ChoosePartner(server.Url, "RENVEFEN");
             app.WaitFor("page LoginPage");
             var screen = app.Tap(AppResources.LoginPage_LoginButton);
             Assert.Contains(AppResources.LoginPage_LoginRequired, screen);
@@ -182,18 +147,14 @@ namespace ValtaRen.Tests
         [Fact]
         public void WrongPasswordShowsInvalidCredentials()
         {
-            SignIn("RENVEFEN", "jdupont", "Renvefen2025!", "prompt \"" + AppResources.LoginFailed + "\": " + AppResources.InvalidCredentials);
+            AppHarness.SignIn(server.Url, password: "Renvefen2025!", next: "prompt \"" + AppResources.LoginFailed + "\": " + AppResources.InvalidCredentials);
         }
 
         [Fact]
         public void OfflineSignInUsesTheStoredCredentials()
         {
-            var home = SignIn("RENVEFEN", "jdupont", "Renvefen2026!").Home;
-            var app = new AppHarness("http://127.0.0.1:" + ServerFixture.FreePort(), home: home);
-            app.WaitFor("page LoginPage");
-            app.Type("LoginPagePasswordInput", "Renvefen2026!");
-            app.Tap(AppResources.LoginPage_LoginButton);
-            app.WaitFor(AppResources.LoginPage_ConnectionOffline);
+            var home = AppHarness.SignIn(server.Url).Home;
+            var app = AppHarness.SignIn("http://127.0.0.1:" + ServerFixture.FreePort(), home: home, next: AppResources.LoginPage_ConnectionOffline);
             app.Tap(AppResources.OK);
             app.WaitFor("page TutorialPage");
         }
@@ -204,7 +165,7 @@ namespace ValtaRen.Tests
             Stubs.Phone.FingerprintAvailable = true;
             try
             {
-                var app = SignInToMainPage();
+                var app = AppHarness.SignInToMainPage(server.Url);
                 app.Tap("HideableToolBarSettingsItem");
                 app.WaitFor("page SettingsPage");
                 app.Pick(AppResources.Settings_Fingerprint, "on");
@@ -225,12 +186,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void LoginPageHelpsWithForgottenPasswordTutorialAndChangingInsurer()
         {
-            var app = new AppHarness(server.Url);
-            app.WaitFor("page InsuranceStartPage");
-            app.Pick("AcceptTermsOfUseSwitch", "on");
-            app.Tap(AppResources.InsuranceStartPage_TextButton);
-            app.WaitFor("RENVEFEN");
-            app.Tap("RENVEFEN");
+            var app = AppHarness.ChoosePartner(server.Url, "RENVEFEN");
             app.WaitFor("page LoginPage");
             app.Tap(AppResources.LoginPage_ProblemConnectionLink);
             Assert.Contains("https://renvefen.example", app.Tap(AppResources.LoginPage_GotoWebSite_BtnLabel.ToUpper()));

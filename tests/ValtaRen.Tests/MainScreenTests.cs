@@ -1,8 +1,4 @@
 using System;
-using System.Diagnostics;
-using System.Linq;
-using System.Threading;
-using Newtonsoft.Json.Linq;
 using ValtaRen.Core.Resources;
 using ValtaRen.Core.Views;
 using ValtaRen.Droid;
@@ -10,7 +6,7 @@ using Xunit;
 
 namespace ValtaRen.Tests
 {
-    /// <summary>The jobs of the main screen (issue 6), signed in as jdupont (cards 2025 and 2026; Jean, Marie and Lucas
+    /// <summary>The jobs of the main screen (issue 6), signed in as jdupont (cards of last year and this year; Jean, Marie and Lucas
     /// DUPONT).</summary>
     [Collection("device")]
     public class MainScreenTests
@@ -24,38 +20,9 @@ namespace ValtaRen.Tests
 
         static float Brightness => Stubs.MainThread.Instance.Run(() => Stubs.Device.Activity.Window.Attributes.ScreenBrightness);
 
-        AppHarness SignInToMainPage(string serverUrl = null, string home = null)
-        {
-            var app = new AppHarness(serverUrl ?? server.Url, home: home);
-            if (home == null)
-            {
-                app.WaitFor("page InsuranceStartPage");
-                app.Pick("AcceptTermsOfUseSwitch", "on");
-                app.Tap(AppResources.InsuranceStartPage_TextButton);
-                app.WaitFor("RENVEFEN");
-                app.Tap("RENVEFEN");
-                app.Type("LoginPageUsernameInput", "jdupont");
-            }
-            app.WaitFor("page LoginPage");
-            app.Type("LoginPagePasswordInput", "Renvefen2026!");
-            app.Tap(AppResources.LoginPage_LoginButton);
-            if (serverUrl != null)
-            {
-                app.WaitFor(AppResources.LoginPage_ConnectionOffline);
-                app.Tap(AppResources.OK);
-            }
-            if (home == null)
-            {
-                app.WaitFor("page TutorialPage");
-                app.Tap("TutorielPageNextOrEndBtn");
-            }
-            app.WaitFor("page MainPage");
-            return app;
-        }
-
         AppHarness SignInToGuarantees()
         {
-            var app = SignInToMainPage();
+            var app = AppHarness.SignInToMainPage(server.Url);
             app.Tap(AppResources.MainPage_NavBar_Garanty);
             app.WaitFor("page MainGuaranteesView");
             return app;
@@ -64,7 +31,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void MainScreenShowsTabsAndToolbarPagesAndSignsOut()
         {
-            var app = SignInToMainPage();
+            var app = AppHarness.SignInToMainPage(server.Url);
             Assert.Contains("tabs: *Mes droits* | Localiser | Mes démarches | Ma mutuelle | Actualités", app.Screen);
             foreach (var (item, page) in new[] { (AppResources.LoginPage_HelpLink, "TutorialPage"), (AppResources.CookiesPageTitle, "CookiesPage"),
                 (AppResources.Menu_LegalMentions, "LegalNoticePage"), (AppResources.Menu_Settings, "SettingsPage") })
@@ -79,7 +46,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void AwayMoreThan120SecondsSignsOutOnceOnReturn()
         {
-            var app = SignInToMainPage();
+            var app = AppHarness.SignInToMainPage(server.Url);
             // MainPage appears again after a page above it.
             app.Tap(AppResources.CookiesPageTitle);
             app.Back();
@@ -94,7 +61,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void AwayLessThan120SecondsKeepsTheMainScreen()
         {
-            var app = SignInToMainPage();
+            var app = AppHarness.SignInToMainPage(server.Url);
             app.Pause();
             CoreFormsAppCompatActivity.lastTimeAppIsRunning = DateTime.Now.AddSeconds(-110);
             var screen = app.Resume();
@@ -119,8 +86,10 @@ namespace ValtaRen.Tests
         [Fact]
         public void OfflineSignInShowsTheOfflineNoticeOnGuarantees()
         {
-            var home = SignInToMainPage().Home;
-            var app = SignInToMainPage("http://127.0.0.1:" + ServerFixture.FreePort(), home);
+            var home = AppHarness.SignInToMainPage(server.Url).Home;
+            var app = AppHarness.SignIn("http://127.0.0.1:" + ServerFixture.FreePort(), home: home, next: AppResources.LoginPage_ConnectionOffline);
+            app.Tap(AppResources.OK);
+            app.WaitFor("page MainPage");
             Assert.Contains("Mode hors ligne : données du", app.Tap(AppResources.MainPage_NavBar_Garanty));
         }
 
@@ -138,26 +107,28 @@ namespace ValtaRen.Tests
         [Fact]
         public void ChangedCardIsShownOnGuaranteesPractitionerAndInsurer()
         {
+            // The server dates its cards from the current year: last year's and this year's.
+            int last = DateTime.Today.Year - 1, current = last + 1;
             var app = SignInToGuarantees();
             var screen = app.Tap(AppResources.MainPage_NavBar_Card);
             Assert.Contains("popup YearSelectionPopup", screen);
-            Assert.Contains("- 2025 · Carte valable du 01/01/2025 au 31/12/2025", screen);
-            Assert.Contains("- 2026 · Carte valable du 01/01/2026 au 31/12/2026", screen);
-            screen = app.Tap("2025");
+            Assert.Contains($"- {last} · Carte valable du 01/01/{last} au 31/12/{last}", screen);
+            Assert.Contains($"- {current} · Carte valable du 01/01/{current} au 31/12/{current}", screen);
+            screen = app.Tap(last.ToString());
             Assert.DoesNotContain("popup", screen);
-            Assert.Contains("Début de validité : 01/01/2025", screen);
+            Assert.Contains($"Début de validité : 01/01/{last}", screen);
             app.Tap(AppResources.MainPage_NavBar_Insurance);
             var insurer = ((MainInsuranceView)app.CurrentPage).ViewModel;
-            Assert.Equal(2025, insurer.CurrentCard.Year);
+            Assert.Equal(last, insurer.CurrentCard.Year);
             Assert.Same(insurer.MainViewModel.Manager, insurer.Manager);
             app.Tap("Mes droits");
-            Assert.Contains("Valable du 01/01/2025 au 31/12/2025", app.Tap(AppResources.MainPage_NavBar_Practitioner));
+            Assert.Contains($"Valable du 01/01/{last} au 31/12/{last}", app.Tap(AppResources.MainPage_NavBar_Practitioner));
         }
 
         [Fact]
         public void PractitionerCardShowsDatamatrixAtFullBrightnessUntilLeft()
         {
-            var app = SignInToMainPage();
+            var app = AppHarness.SignInToMainPage(server.Url);
             var screen = app.Tap(AppResources.MainPage_NavBar_Practitioner);
             Assert.Contains("N° adhérent : REN-100245", screen);
             Assert.Contains("[" + AppResources.MainPage_NavBar_Card + "]", screen);
@@ -170,24 +141,10 @@ namespace ValtaRen.Tests
         [Fact]
         public void InsurerContactCallsAndMailsTheManager()
         {
-            var app = SignInToMainPage();
+            var app = AppHarness.SignInToMainPage(server.Url);
             app.Tap(AppResources.MainPage_NavBar_Insurance);
             Assert.Contains("log: dialer: 01 44 55 66 77", app.Tap("01 44 55 66 77"));
             Assert.Contains("log: mail: to=contact@renvefen.example", app.Tap("contact@renvefen.example"));
-        }
-
-        /// <summary>The sendCarteTP body the server kept with this e-mail.</summary>
-        JObject Received(string email)
-        {
-            for (var clock = Stopwatch.StartNew(); clock.Elapsed < TimeSpan.FromSeconds(10); Thread.Sleep(50))
-            {
-                string[] lines;
-                lock (server.Output) lines = server.Output.ToArray();
-                var found = lines.Where(l => l.StartsWith("{\"demande\":\"TP-")).Select(l => (JObject)JObject.Parse(l)["recu"]).FirstOrDefault(r => (string)r["email_PS"] == email);
-                if (found != null)
-                    return found;
-            }
-            throw new Xunit.Sdk.XunitException("no sendCarteTP for " + email);
         }
 
         [Fact]
@@ -201,7 +158,7 @@ namespace ValtaRen.Tests
             app.WaitFor("Voulez-vous envoyer vos droits Tiers-payant à c.m*****@medecin.example ?");
             app.Tap(AppResources.OK);
             app.WaitFor(AppResources.ShareRights_SendCardTP_OK);
-            var body = Received("c.martin@medecin.example");
+            var body = server.Received("TP", r => (string)r["email_PS"] == "c.martin@medecin.example");
             Assert.Equal("REN-100245", (string)body["numero_adherent"]);
             Assert.Equal("180057511234580", (string)body["insee"]);
         }

@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 using ValtaRen.Core.Resources;
 using Xunit;
@@ -23,34 +21,9 @@ namespace ValtaRen.Tests
 
         AppHarness SignInToProcedures()
         {
-            var app = new AppHarness(server.Url);
-            app.WaitFor("page InsuranceStartPage");
-            app.Pick("AcceptTermsOfUseSwitch", "on");
-            app.Tap("CHOISIR MA MUTUELLE");
-            app.WaitFor("RENVEFEN");
-            app.Tap("RENVEFEN");
-            app.Type("LoginPageUsernameInput", "jdupont");
-            app.Type("LoginPagePasswordInput", "Renvefen2026!");
-            app.Tap("SE CONNECTER");
-            app.WaitFor("page TutorialPage");
-            app.Tap("TutorielPageNextOrEndBtn");
-            app.WaitFor("page MainPage");
+            var app = AppHarness.SignInToMainPage(server.Url);
             app.Tap(AppResources.MainPage_Procedures_Title);
             return app;
-        }
-
-        /// <summary>The body of the request of this kind (RBT, PEC) the server kept and printed, that matches.</summary>
-        JObject Received(string kind, Func<JObject, bool> match)
-        {
-            for (var clock = Stopwatch.StartNew(); clock.Elapsed < TimeSpan.FromSeconds(10); Thread.Sleep(50))
-            {
-                string[] lines;
-                lock (server.Output) lines = server.Output.ToArray();
-                var found = lines.Where(l => l.StartsWith("{\"demande\":\"" + kind + "-")).Select(l => (JObject)JObject.Parse(l)["recu"]).FirstOrDefault(match);
-                if (found != null)
-                    return found;
-            }
-            throw new Xunit.Sdk.XunitException("no " + kind + " request received");
         }
 
         void FillRefundForm(AppHarness app)
@@ -101,7 +74,7 @@ namespace ValtaRen.Tests
                 app.WaitFor(AppResources.AskForRefund_ConfirmationSuccess);
                 Assert.Contains("page MainProceduresView", app.Tap(AppResources.OK));
 
-                var received = Received("RBT", r => (string)r["description"] == "Pharmacie, ordonnance du mois");
+                var received = server.Received("RBT", r => (string)r["description"] == "Pharmacie, ordonnance du mois");
                 Assert.Equal("2820369123456", (string)received["insee"]);
                 Assert.Equal("09", (string)received["cleInsee"]);
                 Assert.Equal("marie.dupont@example.fr", (string)received["mail"]);
@@ -139,7 +112,7 @@ namespace ValtaRen.Tests
             app.Tap("Envoyer");
             app.Tap(AppResources.Yes);
             app.WaitFor(AppResources.AskForRefund_ConfirmationSuccess);
-            var received = Received("RBT", r => (string)r["insee"] == "1800575112345" && r["mail"].Type == JTokenType.Null);
+            var received = server.Received("RBT", r => (string)r["insee"] == "1800575112345" && r["mail"].Type == JTokenType.Null);
             Assert.False(string.IsNullOrEmpty((string)received["imageFile"]));
         }
 
@@ -168,7 +141,7 @@ namespace ValtaRen.Tests
             app.Tap("Confirmer");
             app.WaitFor(AppResources.MainHospital_HospitalizationCareSent_Text);
             app.Tap(AppResources.OK);
-            var received = Received("PEC", r => (string)r["insee"] == "1150775056789");
+            var received = server.Received("PEC", r => (string)r["insee"] == "1150775056789");
             Assert.Equal(750100208, (int)received["finessEtab"]);
             Assert.Equal("CHIR", (string)received["activite"]);
             Assert.Equal(admission, (DateTime)received["dateDeb"]);

@@ -18,23 +18,6 @@ namespace ValtaRen.Tests
             this.server = server;
         }
 
-        static AppHarness SignIn(string serverUrl)
-        {
-            var app = new AppHarness(serverUrl);
-            app.WaitFor("page InsuranceStartPage");
-            app.Tap("AcceptTermsOfUseSwitch");
-            app.Tap("CHOISIR MA MUTUELLE");
-            app.WaitFor("RENVEFEN");
-            app.Tap("RENVEFEN");
-            app.Type("LoginPageUsernameInput", "jdupont");
-            app.Type("LoginPagePasswordInput", "Renvefen2026!");
-            app.Tap("SE CONNECTER");
-            app.WaitFor("page TutorialPage");
-            app.Tap("TutorielPageNextOrEndBtn");
-            app.WaitFor("page MainPage");
-            return app;
-        }
-
         static void SearchInDepartment(AppHarness app, string profession, string typed, string department)
         {
             app.Tap(AppResources.MainPage_TabBar_Localize);
@@ -49,7 +32,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void SearchInADepartmentPutsItsProfessionalsOnTheMap()
         {
-            var app = SignIn(server.Url);
+            var app = AppHarness.SignInToMainPage(server.Url);
             SearchInDepartment(app, "Médecin généraliste", "par", "75 - Paris");
             var screen = app.WaitFor("pin MARTIN Claire — 12 rue de Rivoli 75004 Paris");
             Assert.DoesNotContain("DUBOIS", screen);
@@ -58,7 +41,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void SearchInATownWithoutProfessionalIsToldSo()
         {
-            var app = SignIn(server.Url);
+            var app = AppHarness.SignInToMainPage(server.Url);
             app.Tap(AppResources.MainPage_TabBar_Localize);
             app.Pick(AppResources.MainLocalisation_Placeholder_Professions, "Chirurgien-dentiste");
             app.Type("city_Entry", "lyo");
@@ -77,7 +60,7 @@ namespace ValtaRen.Tests
             Stubs.Phone.PermissionAnswer = PermissionStatus.Denied;
             try
             {
-                var app = SignIn(server.Url);
+                var app = AppHarness.SignInToMainPage(server.Url);
                 Assert.Contains("switch off (disabled)", app.Tap(AppResources.MainPage_TabBar_Localize));
                 app.WaitFor(AppResources.LoginPage_LocationAutorisation_Texte);
                 Assert.Contains("log: settings opened", app.Tap(AppResources.LoginPage_LocationAutorisation_BtnGo_Texte));
@@ -108,7 +91,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void SearchOfflineIsToldAndSendsNothing()
         {
-            var app = SignIn(server.Url);
+            var app = AppHarness.SignInToMainPage(server.Url);
             Stubs.Phone.Online = false;
             app.Tap(AppResources.MainPage_TabBar_Localize);
             app.WaitFor(AppResources.MainLocalisationPage_InternetNotAvailable);
@@ -121,7 +104,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void TappedPinShowsItsDetailWhoseActionsCallGuideAddShareAndAskTheHospital()
         {
-            var app = SignIn(server.Url);
+            var app = AppHarness.SignInToMainPage(server.Url);
             SearchInDepartment(app, "Établissement hospitalier", "par", "75 - Paris");
             app.WaitFor("pin Hôpital Saint-Antoine");
             var screen = app.Tap("Hôpital Saint-Antoine");
@@ -148,7 +131,7 @@ namespace ValtaRen.Tests
         [Fact]
         public void NewsTabShowsThePartnerNewsWithItsDateAndOpensItsLink()
         {
-            var app = SignIn(server.Url);
+            var app = AppHarness.SignInToMainPage(server.Url);
             app.Tap(AppResources.MainPage_NavBar_News);
             var screen = app.WaitFor("Téléconsultation incluse dans votre contrat");
             Assert.Contains(string.Format(AppResources.MainNews_LastUpadte, "01/12/" + DateTime.Today.Year), screen);
@@ -160,7 +143,7 @@ namespace ValtaRen.Tests
         public void NewsTabOfflineShowsTheOfflineNotice()
         {
             var ownServer = new ServerFixture();
-            var app = SignIn(ownServer.Url);
+            var app = AppHarness.SignInToMainPage(ownServer.Url);
             ownServer.Dispose();
             Stubs.Phone.Online = false;
             app.Tap(AppResources.MainPage_NavBar_News);
