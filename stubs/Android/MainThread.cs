@@ -106,8 +106,6 @@ namespace Stubs
             return result;
         }
 
-        /// <summary>Returns true once the main thread has had nothing to do, with no HTTP request or thread-pool work
-        /// pending, for the quiet time; false if that did not happen before the timeout.</summary>
         int idleWorkers;
 
         /// <summary>Thread-pool threads running work, the caller's own thread left out.</summary>
@@ -121,6 +119,8 @@ namespace Stubs
         /// <summary>Called before the app starts: the thread-pool threads busy then are not the app's work (its Task.Run).</summary>
         public void MarkIdleWorkers() => idleWorkers = BusyWorkers();
 
+        /// <summary>Returns true once the main thread has had nothing to do, with no HTTP request or thread-pool work
+        /// pending, for the quiet time; false if that did not happen before the timeout.</summary>
         public bool WaitIdle(int timeoutMilliseconds = 30000, int quietMilliseconds = 200)
         {
             var clock = Stopwatch.StartNew();

@@ -246,9 +246,7 @@ namespace Stubs
                         for (var i = 0; i < rows.Count; i++)
                         {
                             var (row, position) = (rows[i], i);
-                            var texts = Collect(() => Native(row, 0));
-                            Line(depth + 1, "- " + string.Join(" · ", texts));
-                            Add(new Target { Tap = () => list.PerformItemClick(row, position, list.Adapter.GetItemId(position)) }, new[] { string.Join(" · ", texts) }.Concat(texts).ToArray());
+                            RowOfTexts(depth + 1, "- ", () => Native(row, 0), () => list.PerformItemClick(row, position, list.Adapter.GetItemId(position)));
                         }
                         break;
                     case global::Android.Views.ViewGroup group:
@@ -296,9 +294,7 @@ namespace Stubs
                         Add(new Target { Type = s => entryCell.Text = s }, entryCell.Label, entryCell.Placeholder, entryCell.AutomationId);
                         break;
                     case ViewCell viewCell when viewCell.View != null:
-                        var texts = Collect(() => Walk(viewCell.View, depth));
-                        Line(depth, mark + string.Join(" · ", texts));
-                        Add(new Target { Tap = tap }, new[] { string.Join(" · ", texts) }.Concat(texts).ToArray());
+                        RowOfTexts(depth, mark, () => Walk(viewCell.View, depth), tap);
                         break;
                 }
             }
@@ -347,10 +343,17 @@ namespace Stubs
 
             void CollectionRow(ItemsView itemsView, object item, int depth)
             {
-                var texts = Collect(() => Walk(Templated(itemsView, itemsView.ItemTemplate, item), depth));
-                Line(depth, (itemsView is SelectableItemsView chosen && chosen.SelectedItem == item ? "* " : "- ") + string.Join(" · ", texts));
-                if (itemsView is SelectableItemsView selectable && selectable.SelectionMode != SelectionMode.None)
-                    Add(new Target { Tap = () => selectable.SelectedItem = item }, new[] { string.Join(" · ", texts) }.Concat(texts).ToArray());
+                var selectable = itemsView as SelectableItemsView;
+                RowOfTexts(depth, selectable != null && selectable.SelectedItem == item ? "* " : "- ", () => Walk(Templated(itemsView, itemsView.ItemTemplate, item), depth),
+                    selectable != null && selectable.SelectionMode != SelectionMode.None ? () => selectable.SelectedItem = item : (Action)null);
+            }
+
+            /// <summary>A row: one line of the texts its walk shows, tapped by all of them or by any one.</summary>
+            void RowOfTexts(int depth, string mark, Action walk, Action tap)
+            {
+                var texts = Collect(walk);
+                Line(depth, mark + string.Join(" · ", texts));
+                Add(new Target { Tap = tap }, new[] { string.Join(" · ", texts) }.Concat(texts).ToArray());
             }
         }
 

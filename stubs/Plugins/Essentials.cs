@@ -9,7 +9,6 @@ namespace Xamarin.Essentials
 {
     public class FeatureNotSupportedException : Exception
     {
-        public FeatureNotSupportedException(string message) : base(message) { }
     }
 
     public static class VersionTracking
@@ -61,8 +60,6 @@ namespace Xamarin.Essentials
         {
             if (string.IsNullOrWhiteSpace(number))
                 throw new ArgumentNullException(nameof(number));
-            if (!Phone.CanDial)
-                throw new FeatureNotSupportedException("This device has no phone dialer.");
             Phone.Tell("dialer: " + number);
         }
     }
@@ -71,7 +68,6 @@ namespace Xamarin.Essentials
     {
         public static Task SetTextAsync(string text)
         {
-            Phone.Clipboard = text;
             Phone.Tell("clipboard: " + text);
             return Task.CompletedTask;
         }
@@ -81,8 +77,6 @@ namespace Xamarin.Essentials
     {
         public static Task ComposeAsync(string subject, string body, params string[] to)
         {
-            if (!Phone.CanMail)
-                throw new FeatureNotSupportedException("This device has no mail application.");
             Phone.Tell("mail: to=" + string.Join(",", to) + " subject=" + subject + " body=" + body);
             return Task.CompletedTask;
         }

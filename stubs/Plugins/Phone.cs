@@ -61,9 +61,7 @@ namespace Stubs
         public const string EnrolledFinger = "enrolled finger", OtherFinger = "other finger";
         /// <summary>Picture the gallery and the camera give (null: a small generated PNG).</summary>
         public static string ImageFile;
-        public static bool CanDial = true, CanMail = true;
         /// <summary>Title of the loading dialog shown, null when none.</summary>
         public static string Loading;
-        public static string Clipboard;
     }
 }

@@ -34,22 +34,19 @@ namespace Acr.UserDialogs
     public class ToastAction
     {
         public string Text { get; private set; }
-        public System.Drawing.Color TextColor { get; private set; }
         public ToastAction SetText(string text) { Text = text; return this; }
-        public ToastAction SetTextColor(System.Drawing.Color color) { TextColor = color; return this; }
+        public ToastAction SetTextColor(System.Drawing.Color color) => this;
     }
 
     public class ToastConfig
     {
         public ToastConfig(string message) { Message = message; }
         public string Message { get; }
-        public System.Drawing.Color? MessageTextColor { get; private set; }
-        public TimeSpan? Duration { get; private set; }
-        public ToastPosition Position { get; private set; }
         public ToastAction Action { get; private set; }
-        public ToastConfig SetMessageTextColor(System.Drawing.Color color) { MessageTextColor = color; return this; }
-        public ToastConfig SetDuration(TimeSpan? duration = null) { Duration = duration; return this; }
-        public ToastConfig SetPosition(ToastPosition position) { Position = position; return this; }
+        // The phone's log shows no colour, duration or position.
+        public ToastConfig SetMessageTextColor(System.Drawing.Color color) => this;
+        public ToastConfig SetDuration(TimeSpan? duration = null) => this;
+        public ToastConfig SetPosition(ToastPosition position) => this;
         public ToastConfig SetAction(Action<ToastAction> action) { Action = new ToastAction(); action(Action); return this; }
     }
 

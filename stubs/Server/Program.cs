@@ -1,7 +1,6 @@
 // Stand-in for the insurer's REST back end (<base>/v1.0/...) and for geo.api.gouv.fr (/departements, /communes),
 // answering from the seeded data of data.json. Listens on --urls, else VALTAREN_SERVER_URL, else http://127.0.0.1:5080.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
@@ -107,18 +106,17 @@ secured.MapPost("/searchPS", async (HttpContext context) =>
     int radius = (int)Get(body, "rayon");
     string place = (string)Get(body, "lieu"), jobCode = (string)Get(body, "code_libelle_profession");
     var professions = Get(body, "professions") as JArray ?? new JArray();
-    List<string> labels(Func<JToken, bool> match) => store.Data["jobs"].Where(match).Select(j => (string)j["libelle_profession"]).ToList();
     var found = store.Data["healthProfessionals"].Select(h => (professional: h, km: DistanceKm(latitude, longitude, (double)h["lat"], (double)h["long"]))).ToList();
+    // Keeps the professionals whose profession is the label of a job that matches.
+    void keepJobs(Func<JToken, bool> match)
+    {
+        var wanted = store.Data["jobs"].Where(match).Select(j => (string)j["libelle_profession"]).ToList();
+        found = found.Where(f => wanted.Contains((string)f.professional["profession"])).ToList();
+    }
     if (professions.Count > 0)
-    {
-        var wanted = labels(j => professions.Any(p => (string)p["code_specialite"] == (string)j["code_specialite"] && (string)p["code_categorie"] == (string)j["code_categorie"]));
-        found = found.Where(f => wanted.Contains((string)f.professional["profession"])).ToList();
-    }
+        keepJobs(j => professions.Any(p => (string)p["code_specialite"] == (string)j["code_specialite"] && (string)p["code_categorie"] == (string)j["code_categorie"]));
     if (!string.IsNullOrEmpty(jobCode))
-    {
-        var wanted = labels(j => (string)j["code_libelle_profession"] == jobCode);
-        found = found.Where(f => wanted.Contains((string)f.professional["profession"])).ToList();
-    }
+        keepJobs(j => (string)j["code_libelle_profession"] == jobCode);
     if (!string.IsNullOrEmpty(place))
         found = found.Where(f => place.Length == 5 && place.All(char.IsDigit)
             ? (string)f.professional["code_postal"] == place
