@@ -91,7 +91,7 @@ namespace Android
 
 namespace Android.Content
 {
-    public abstract class Context
+    public abstract partial class Context
     {
         static readonly Resources resources = new Resources();
 

@@ -51,7 +51,7 @@ namespace ValtaRen.Tests
         {
             var app = AppHarness.ChoosePartner(server.Url, "CAISSE SOLVANE");
             app.WaitFor("page RedirectPage");
-            Assert.Contains("log: store opened", app.Tap("StoreButton"));
+            Assert.Contains("log: intent: android.intent.action.VIEW market://details?id=", app.Tap("StoreButton"));
             app.Tap("ChangePartnerButton");
             app.WaitFor("page InsuranceListPage");
             app.Tap("RENVEFEN");

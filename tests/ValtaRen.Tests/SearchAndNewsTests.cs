@@ -63,7 +63,7 @@ namespace ValtaRen.Tests
                 var app = AppHarness.SignInToMainPage(server.Url);
                 Assert.Contains("switch off (disabled)", app.Tap(AppResources.MainPage_TabBar_Localize));
                 app.WaitFor(AppResources.LoginPage_LocationAutorisation_Texte);
-                Assert.Contains("log: settings opened", app.Tap(AppResources.LoginPage_LocationAutorisation_BtnGo_Texte));
+                Assert.Contains("log: intent: android.settings.APPLICATION_DETAILS_SETTINGS package:", app.Tap(AppResources.LoginPage_LocationAutorisation_BtnGo_Texte));
                 // The network lost and back enables the switch again, the permission still refused.
                 Stubs.Phone.Online = false;
                 app.WaitFor(AppResources.MainLocalisationPage_LostInternetConnection);
@@ -113,7 +113,7 @@ namespace ValtaRen.Tests
 
             Assert.Contains("log: dialer: 01 49 28 20 00", app.Tap("appeler.png"));
             Assert.Contains("log: map: 48.8497, 2.3838 Hôpital Saint-Antoine", app.Tap("itineraire.png"));
-            Assert.Contains("log: contact added: Hôpital Saint-Antoine", app.Tap("ajouter_contact.png"));
+            Assert.Contains("log: intent: android.intent.action.INSERT vnd.android.cursor.dir/raw_contact name=Hôpital Saint-Antoine,", app.Tap("ajouter_contact.png"));
             screen = app.Tap("partager_contact.png");
             Assert.Contains("text=Hôpital Saint-Antoine\nÉtablissement hospitalier\n184 rue du Faubourg Saint-Antoine", screen.Replace("\r", ""));
             Assert.DoesNotContain("menu:", screen);

@@ -1,4 +1,6 @@
-using Stubs;
+using Android.Content;
+using Android.Provider;
+using Plugin.CurrentActivity;
 using ValtaRen.Core.Helpers;
 using ValtaRen.Droid.Core.Services;
 
@@ -13,7 +15,8 @@ namespace ValtaRen.Droid.Core.Services
         /// </summary>
         public void AccessToSettings()
         {
-            Phone.Tell("settings opened: application details");
+            var activity = CrossCurrentActivity.Current.Activity;
+            activity.StartActivity(new Intent(Settings.ActionApplicationDetailsSettings, Android.Net.Uri.Parse("package:" + activity.PackageName)));
         }
     }
 }

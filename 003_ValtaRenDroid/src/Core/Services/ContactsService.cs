@@ -1,4 +1,6 @@
-using Stubs;
+using Android.Content;
+using Android.Provider;
+using Plugin.CurrentActivity;
 using ValtaRen.Core.Controls;
 using ValtaRen.Core.Interfaces;
 using ValtaRen.Droid.Core.Services;
@@ -14,8 +16,14 @@ namespace ValtaRen.Droid.Core.Services
         /// </summary>
         public void SaveContact(RenvefenPin pinSelected)
         {
-            Phone.Tell("contact added: " + pinSelected.Label + ", " + pinSelected.Job + ", work " + pinSelected.OfficeNumber
-                + ", mobile " + pinSelected.MobileNumber + ", " + pinSelected.AdressComplete + " " + pinSelected.LocationComplete);
+            var intent = new Intent(ContactsContract.Intents.Insert.Action);
+            intent.SetType(ContactsContract.RawContacts.ContentType);
+            intent.PutExtra(ContactsContract.Intents.Insert.Name, pinSelected.Label);
+            intent.PutExtra(ContactsContract.Intents.Insert.JobTitle, pinSelected.Job);
+            intent.PutExtra(ContactsContract.Intents.Insert.Phone, pinSelected.OfficeNumber);
+            intent.PutExtra(ContactsContract.Intents.Insert.SecondaryPhone, pinSelected.MobileNumber);
+            intent.PutExtra(ContactsContract.Intents.Insert.Postal, pinSelected.AdressComplete + " " + pinSelected.LocationComplete);
+            CrossCurrentActivity.Current.Activity.StartActivity(intent);
         }
     }
 }

@@ -1,4 +1,5 @@
-using Stubs;
+using Android.Content;
+using Plugin.CurrentActivity;
 using ValtaRen.Core.Interfaces;
 
 namespace ValtaRen.Droid.Core.Services
@@ -7,8 +8,11 @@ namespace ValtaRen.Droid.Core.Services
     {
         public void OpenAppOrStore(string packageName)
         {
-            // The other app is not installed on the phone, so its store page is opened.
-            Phone.Tell("store opened: market://details?id=" + packageName);
+            var activity = CrossCurrentActivity.Current.Activity;
+            var intent = activity.PackageManager.GetLaunchIntentForPackage(packageName);
+            if (intent == null)
+                intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=" + packageName));
+            activity.StartActivity(intent);
         }
     }
 }

@@ -41,7 +41,9 @@ namespace ValtaRen.Droid.Core.Services
 
         public void OpenStore(string storeAppId)
         {
-            Phone.Tell("store opened: market://details?id=" + storeAppId);
+            var intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse("market://details?id=" + storeAppId));
+            intent.AddFlags(ActivityFlags.NewTask);
+            context.StartActivity(intent);
         }
     }
 }
