@@ -4,6 +4,9 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
 using System.Reflection;
 using Android.App;
 using Android.Runtime;
@@ -21,6 +24,7 @@ namespace Stubs
         /// OnCreate, OnStart and OnResume, on the main thread.</summary>
         public static void Launch(Assembly app)
         {
+            HttpClient.DefaultProxy = network;
             MainThread.Instance.MarkIdleWorkers();
             MainThread.Instance.Run(() => Start(app));
         }
@@ -38,6 +42,21 @@ namespace Stubs
             Activity.OnStart();
             Activity.OnResume();
         }
+
+        /// <summary>The phone's network: while Phone.Online is off, the app's HTTP calls (through HttpClient's default
+        /// proxy) go to a loopback port that refuses them, as they fail on a phone without network.</summary>
+        class Network : IWebProxy
+        {
+            readonly Socket refusing = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+
+            public Network() => refusing.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+
+            public ICredentials Credentials { get; set; }
+            public Uri GetProxy(Uri destination) => new Uri("http://" + refusing.LocalEndPoint);
+            public bool IsBypassed(Uri host) => Phone.Online;
+        }
+
+        static readonly Network network = new Network();
 
         /// <summary>The back key; when the activity finishes, it is paused, stopped and destroyed.</summary>
         public static void Back() => MainThread.Instance.Run(() =>

@@ -480,8 +480,22 @@ namespace Stubs
         public static void Enter(string field) => Act(field, t => t.Enter);
         public static void Pick(string field, string value) => Act(field, t => t.Pick == null ? null : (Action)(() => t.Pick(value)));
 
+        /// <summary>Sets the phone's state as its user would in the phone's own settings: the network (online) or an
+        /// enrolled fingerprint (fingerprint), on or off; the network's change reaches the app on the main thread, as
+        /// Android's connectivity broadcast does.</summary>
+        public static void Set(string state, string value)
+        {
+            if (value != "on" && value != "off" || state != "online" && state != "fingerprint")
+                throw new ArgumentException("set online on|off, set fingerprint on|off");
+            if (state == "online")
+                MainThread.Instance.Run(() => Phone.Online = value == "on");
+            else
+                Phone.FingerprintAvailable = value == "on";
+            Device.WaitIdle();
+        }
+
         /// <summary>Runs one command line (tap TEXT, type FIELD TEXT, enter FIELD, pick FIELD VALUE, back, pause, resume,
-        /// wait SECONDS) and returns an error line if it failed, then the screen. FIELD is one word or "quoted".</summary>
+        /// wait SECONDS, set online|fingerprint on|off) and returns an error line if it failed, then the screen. FIELD is one word or "quoted".</summary>
         public static string Command(string line)
         {
             var words = Split(line);
@@ -494,12 +508,13 @@ namespace Stubs
                     case "type" when words.Count == 3: Type(words[1], words[2]); break;
                     case "enter" when words.Count == 2: Enter(words[1]); break;
                     case "pick" when words.Count == 3: Pick(words[1], words[2]); break;
+                    case "set" when words.Count == 3: Set(words[1], words[2]); break;
                     case "back": Device.Back(); Device.WaitIdle(); break;
                     case "pause": Device.Pause(); Device.WaitIdle(); break;
                     case "resume": Device.Resume(); Device.WaitIdle(); break;
                     case "wait": Thread.Sleep(TimeSpan.FromSeconds(words.Count > 1 ? double.Parse(words[1], CultureInfo.InvariantCulture) : 1)); Device.WaitIdle(); break;
                     case "": break;
-                    default: throw new ArgumentException("commands: tap TEXT, type FIELD TEXT, enter FIELD, pick FIELD VALUE, back, pause, resume, wait SECONDS");
+                    default: throw new ArgumentException("commands: tap TEXT, type FIELD TEXT, enter FIELD, pick FIELD VALUE, back, pause, resume, wait SECONDS, set online|fingerprint on|off");
                 }
             }
             catch (Exception e)
@@ -523,7 +538,7 @@ namespace Stubs
             var words = new List<string>();
             line = line.Trim();
             var verb = line.Split(' ')[0];
-            var count = verb == "type" || verb == "pick" ? 3 : 2;
+            var count = verb == "type" || verb == "pick" || verb == "set" ? 3 : 2;
             while (line.Length > 0)
             {
                 if (words.Count == count - 1)

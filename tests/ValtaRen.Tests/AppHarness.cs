@@ -167,6 +167,7 @@ namespace ValtaRen.Tests
         public string Type(string field, string text) { Stubs.Screen.Type(field, text); return Screen; }
         public string Enter(string field) { Stubs.Screen.Enter(field); return Screen; }
         public string Pick(string field, string value) { Stubs.Screen.Pick(field, value); return Screen; }
+        public string Set(string state, string value) { Stubs.Screen.Set(state, value); return Screen; }
         public string Back() { Stubs.Device.Back(); Stubs.Device.WaitIdle(); return Screen; }
         public string Pause() { Stubs.Device.Pause(); Stubs.Device.WaitIdle(); return Screen; }
         public string Resume() { Stubs.Device.Resume(); Stubs.Device.WaitIdle(); return Screen; }

@@ -65,9 +65,9 @@ namespace ValtaRen.Tests
                 app.WaitFor(AppResources.LoginPage_LocationAutorisation_Texte);
                 Assert.Contains("log: intent: android.settings.APPLICATION_DETAILS_SETTINGS package:", app.Tap(AppResources.LoginPage_LocationAutorisation_BtnGo_Texte));
                 // The network lost and back enables the switch again, the permission still refused.
-                Stubs.Phone.Online = false;
+                app.Set("online", "off");
                 app.WaitFor(AppResources.MainLocalisationPage_LostInternetConnection);
-                Stubs.Phone.Online = true;
+                app.Set("online", "on");
                 Stubs.Phone.PermissionAnswer = PermissionStatus.Granted;
                 var toggle = Task.Run(() => app.Tap(AppResources.MainLocalisation_Near_Label));
                 Assert.True(toggle.Wait(TimeSpan.FromSeconds(40)), "the app froze");
@@ -92,7 +92,7 @@ namespace ValtaRen.Tests
         public void SearchOfflineIsToldAndSendsNothing()
         {
             var app = AppHarness.SignInToMainPage(server.Url);
-            Stubs.Phone.Online = false;
+            app.Set("online", "off");
             app.Tap(AppResources.MainPage_TabBar_Localize);
             app.WaitFor(AppResources.MainLocalisationPage_InternetNotAvailable);
             app.Pick(AppResources.MainLocalisation_Placeholder_Professions, "Médecin généraliste");
@@ -142,10 +142,8 @@ namespace ValtaRen.Tests
         [Fact]
         public void NewsTabOfflineShowsTheOfflineNotice()
         {
-            var ownServer = new ServerFixture();
-            var app = AppHarness.SignInToMainPage(ownServer.Url);
-            ownServer.Dispose();
-            Stubs.Phone.Online = false;
+            var app = AppHarness.SignInToMainPage(server.Url);
+            app.Set("online", "off");
             app.Tap(AppResources.MainPage_NavBar_News);
             var screen = app.WaitFor(AppResources.MainNews_NoNews_Offline);
             Assert.IsType<MainNewsView>(app.CurrentPage);
