@@ -1,5 +1,9 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using MvvmCross.Platform;
 using ValtaRen.Core;
+using ValtaRen.Core.Analytics;
 using ValtaRen.Core.Resources;
 using Xunit;
 
@@ -20,6 +24,18 @@ namespace ValtaRen.Tests
 
         static bool AnalyticsCollection => Firebase.Analytics.FirebaseAnalytics.GetInstance(null).CollectionEnabled;
 
+        /// <summary>The category of the last action event the app logged (the stand-in's Bundle keeps its strings).</summary>
+        static string LastActionCategory()
+        {
+            var events = Firebase.Analytics.FirebaseAnalytics.GetInstance(null).Events;
+            lock (events)
+            {
+                var bundle = events.Last(e => e.Key == GAConstantes.EVENT_ACTION).Value;
+                var strings = (Dictionary<string, string>)typeof(Android.OS.Bundle).GetField("strings", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(bundle);
+                return strings.GetValueOrDefault(GAConstantes.EVENT_KEY_CATEGORY);
+            }
+        }
+
         [Fact]
         public void StartRoutingSendsReturningUserToLoginWithLastLogin()
         {
@@ -36,7 +52,10 @@ namespace ValtaRen.Tests
             Assert.Contains(Mvx.Resolve<IConfigurationSettings>().WebServiceLegalNoticeUrl,
                 app.Tap(AppResources.InsuranceStartPage_CGULabel + " " + AppResources.InsuranceStartPage_CGULink));
             Assert.Contains("page InsuranceStartPage", app.Tap(AppResources.InsuranceStartPage_TextButton));
+            // With analytics on, accepting the terms logs its event with its category.
+            Firebase.Analytics.FirebaseAnalytics.GetInstance(null).SetAnalyticsCollectionEnabled(true);
             app.Pick("AcceptTermsOfUseSwitch", "on");
+            Assert.Equal(GAConstantes.EVENT_TYPE_LINK, LastActionCategory());
             app.Tap(AppResources.InsuranceStartPage_TextButton);
             app.WaitFor("page InsuranceListPage");
             app.Back();

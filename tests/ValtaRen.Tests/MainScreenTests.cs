@@ -72,8 +72,10 @@ namespace ValtaRen.Tests
         [Fact]
         public void GuaranteesAreFilteredExpandedAndFindAPractitionerOpensTheSearch()
         {
+            // Jean's Pharmacie of this year has no description.
             var app = SignInToGuarantees();
             Assert.Contains("<Auxiliaires médicaux · 100>", app.Screen);
+            Assert.Contains("<Pharmacie · 100>", app.Screen);
             var screen = app.Type("searchBar", "dent");
             Assert.Contains("<Soins dentaires · 125>", screen);
             Assert.DoesNotContain("Pharmacie", screen);
@@ -107,9 +109,12 @@ namespace ValtaRen.Tests
         [Fact]
         public void ChangedCardIsShownOnGuaranteesPractitionerAndInsurer()
         {
-            // The server dates its cards from the current year: last year's and this year's.
+            // The server dates its cards from the current year: last year's and this year's, whose managers differ.
             int last = DateTime.Today.Year - 1, current = last + 1;
             var app = SignInToGuarantees();
+            Assert.Contains("14 rue de la Paix / CS 40012", app.Tap(AppResources.MainPage_NavBar_Insurance));
+            app.Tap("Mes droits");
+            app.Tap(AppResources.MainPage_NavBar_Garanty);
             var screen = app.Tap(AppResources.MainPage_NavBar_Card);
             Assert.Contains("popup YearSelectionPopup", screen);
             Assert.Contains($"- {last} · Carte valable du 01/01/{last} au 31/12/{last}", screen);
@@ -117,7 +122,9 @@ namespace ValtaRen.Tests
             screen = app.Tap(last.ToString());
             Assert.DoesNotContain("popup", screen);
             Assert.Contains($"Début de validité : 01/01/{last}", screen);
-            app.Tap(AppResources.MainPage_NavBar_Insurance);
+            screen = app.Tap(AppResources.MainPage_NavBar_Insurance);
+            Assert.Contains("Renvefen Gestion / 3 rue Vivienne / 75002 Paris", screen);
+            Assert.DoesNotContain("contact@renvefen.example", screen);
             var insurer = ((MainInsuranceView)app.CurrentPage).ViewModel;
             Assert.Equal(last, insurer.CurrentCard.Year);
             Assert.Same(insurer.MainViewModel.Manager, insurer.Manager);

@@ -107,6 +107,24 @@ namespace ValtaRen.Tests
             var screen = app.Tap("Envoyer");
             Assert.Contains("page ConfirmAskForRefundPage", screen);
             Assert.DoesNotContain("prompt", screen);
+            // A picture over 20 MB is refused.
+            var big = Path.Combine(Path.GetTempPath(), "bill-" + Path.GetRandomFileName() + ".jpg");
+            using (var file = File.Create(big))
+                file.SetLength(21 * 1024 * 1024);
+            Stubs.Phone.ImageFile = big;
+            try
+            {
+                app.Tap(AppResources.AskForRefundPage_AddBill);
+                app.Tap(AppResources.AskForRefund_PickPicture);
+                app.WaitFor(AppResources.AskForRefund_MaxSize);
+                app.Tap(AppResources.OK);
+                Assert.DoesNotContain("prompt", app.Tap("Envoyer"));
+            }
+            finally
+            {
+                Stubs.Phone.ImageFile = null;
+                File.Delete(big);
+            }
             app.Tap(AppResources.AskForRefundPage_AddBill);
             app.Tap(AppResources.AskForRefund_PickPicture);
             app.Tap("Envoyer");

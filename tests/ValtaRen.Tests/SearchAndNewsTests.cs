@@ -137,6 +137,17 @@ namespace ValtaRen.Tests
             Assert.Contains(string.Format(AppResources.MainNews_LastUpadte, "01/12/" + DateTime.Today.Year), screen);
             Assert.DoesNotContain(AppResources.MainNews_NoNews_Offline, screen);
             Assert.Contains("log: browser: http://renvefen.example/teleconsultation", app.Tap("En savoir plus"));
+
+            // Velronia has no news: the server answers 404, told to the user on each visit.
+            app = AppHarness.SignInToMainPage(server.Url, "VELRONIA", "cbernard", "Velronia#7");
+            app.Tap(AppResources.MainPage_NavBar_News);
+            app.WaitFor(AppResources.MainHospital_SendDemand_ErrorCodeMessage);
+            app.Tap(AppResources.OK);
+            app.Tap(AppResources.MainPage_NavBar_Insurance);
+            screen = app.Tap(AppResources.MainPage_NavBar_News);
+            Assert.Contains(AppResources.MainHospital_SendDemand_ErrorCodeMessage, screen);
+            Assert.IsType<MainNewsView>(app.CurrentPage);
+            Assert.DoesNotContain("crash:", screen);
         }
 
         [Fact]

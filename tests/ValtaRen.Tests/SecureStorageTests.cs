@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using ValtaRen.Core.Model;
 using ValtaRen.Core.Security.Data;
+using ValtaRen.Core.Services;
 using ValtaRen.Core.Services.SQLite;
 using Xunit;
 
@@ -29,6 +30,16 @@ namespace ValtaRen.Tests
             }
             using (var other = Open(file, "seed-2"))
                 Assert.NotEqual("Renvefen2026!", SafePassword(other));
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void FirstConnectionOpensOnTheUpgradedSchema()
+        {
+            var file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            var service = new SQLiteService(new SQLiteConnectionSecureConfiguration { Dbfile = file, KeySeed = "seed-1" });
+            using (var db = service.CreateConnection())
+                Assert.Equal(5, db.ExecuteScalar<int>("PRAGMA user_version;"));
             File.Delete(file);
         }
 

@@ -60,8 +60,8 @@ namespace ValtaRen.Core.Analytics
         public static string ERROR_EXCEPTION_LOGIN { get { return "Exception au login"; } set { } }
 
         /// <summary>
-        /// Event names and the parameter keys "page" and "action". Changing a literal splits the
-        /// analytics history under a new name.
+        /// Event names and the parameter keys "page", "action", "categorie" and "libelle". Changing
+        /// a literal splits the analytics history under a new name.
         /// </summary>
         public static string EVENT_PAGEVUE { get { return "renvefen_pagevue"; } set { } }
         public static string EVENT_ACTION { get { return "renvefen_action"; } set { } }
@@ -70,6 +70,8 @@ namespace ValtaRen.Core.Analytics
         public static string EVENT_ERREUR { get { return "renvefen_erreur"; } set { } }
         public static string EVENT_KEY_PAGE { get { return "page"; } set { } }
         public static string EVENT_KEY_ACTION { get { return "action"; } set { } }
+        public static string EVENT_KEY_CATEGORY { get { return "categorie"; } set { } }
+        public static string EVENT_KEY_LABEL { get { return "libelle"; } set { } }
 
 
     }

@@ -8,7 +8,7 @@ namespace ValtaRen.Core.Controls
         /// Bindable flag for alignment, false by default.
         /// </summary>
         public static readonly BindableProperty AlignRightProperty =
-            BindableProperty.Create(nameof(AlignRight), typeof(bool), typeof(NullableDatePicker), false);
+            BindableProperty.Create(nameof(AlignRight), typeof(bool), typeof(RenvefenPicker), false);
 
         public bool AlignRight
         {

@@ -32,8 +32,8 @@ namespace ValtaRen.Core.Converters
                     // threshold that fits picks the suffix.
                     var height = App.ScreenWidth;
                     var width = App.ScreenHeight;
-                    s = Path.GetFileNameWithoutExtension(s);
                     var ext = Path.GetExtension(s);
+                    s = Path.GetFileNameWithoutExtension(s);
 
                     // For example, with 375 and 812, the name "bg" becomes "bg-812h@3x".
                     if (height >= 414 && width >= 896)

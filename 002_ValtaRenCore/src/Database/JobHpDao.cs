@@ -44,10 +44,10 @@ namespace ValtaRen.Core.Database
         /// <returns>la liste</returns>
         public List<JobHP> GetDistinctsLabel()
         {
-            // DISTINCT applies to the whole selected row and not to JobLabel alone. A label still
-            // appears once for each different Id, SpecialityCode and GarantyCode.
+            // Only JobLabel is selected, so DISTINCT gives each label once; the other properties
+            // keep their default values.
             return connection.Query<JobHP>(
-                string.Format("select distinct(JobLabel), Id, SpecialityCode, GarantyCode from {0}",
+                string.Format("select distinct JobLabel from {0}",
                     typeof(JobHP).Name));
         }
 

@@ -43,8 +43,8 @@ namespace ValtaRen.Core.Model
                 if (p.Name == "DisabledFonctions")
                 {
                     // This is the one type mismatch: the array is joined with ';', so ["a","b"]
-                    // becomes "a;b".
-                    p.SetValue(userInfo, String.Join(";", DisabledFonctions));
+                    // becomes "a;b", and a missing array becomes "".
+                    p.SetValue(userInfo, String.Join(";", DisabledFonctions ?? new string[0]));
                 }
                 else
                 {

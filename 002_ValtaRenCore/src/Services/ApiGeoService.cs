@@ -22,14 +22,14 @@ namespace ValtaRen.Core.Services
 
         public async Task<WebServiceResponse<List<Department>>> UpdateDepartments(string enteredCharactersDpt)
         {
-            // The format is chosen from the input, and the same input is then substituted into the
-            // {0} placeholder.
+            // The format is chosen from the input, and the same input, escaped for a URL, is then
+            // substituted into the {0} placeholder.
             string uri = SelectUriFormat(enteredCharactersDpt, PlaceToFind.Department);
             // An unmatched kind gives an empty format; the method then returns null instead of a
             // response, so callers must check for null.
             if (!String.IsNullOrWhiteSpace(uri))
             {
-                string formattedUri = string.Format(uri, enteredCharactersDpt);
+                string formattedUri = string.Format(uri, Uri.EscapeDataString(enteredCharactersDpt));
                 return await getAsync<List<Department>>(formattedUri, false, false);
             }
 
@@ -41,7 +41,7 @@ namespace ValtaRen.Core.Services
             string uri = SelectUriFormat(enteredCharactersDpt, PlaceToFind.City);
             if (!String.IsNullOrWhiteSpace(uri))
             {
-                string formattedUri = string.Format(uri, enteredCharactersDpt);
+                string formattedUri = string.Format(uri, Uri.EscapeDataString(enteredCharactersDpt));
                 return await getAsync<List<City>>(formattedUri, false, false);
             }
 

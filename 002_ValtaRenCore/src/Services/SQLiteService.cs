@@ -20,6 +20,7 @@ namespace ValtaRen.Core.Services
         private readonly ISQLiteConnectionSecureConfiguration configuration;
         private const int databaseUserVersion = 5;
         private bool _isInitialized;
+        private readonly object initializationLock = new object();
 
         public SQLiteService(ISQLiteConnectionSecureConfiguration config)
         {
@@ -28,11 +29,15 @@ namespace ValtaRen.Core.Services
 
         public SQLiteConnectionSecure CreateConnection()
         {
-            // The upgrade runs only once per service instance. Every later call goes straight to
-            // opening a connection.
-            if (!_isInitialized)
+            // The upgrade runs only once per service instance, and the first call waits for it:
+            // a concurrent call waits on the lock. Every later call goes straight to opening a
+            // connection.
+            lock (initializationLock)
             {
-                InitializeDB();
+                if (!_isInitialized)
+                {
+                    Task.Run(() => InitializeDB()).GetAwaiter().GetResult();
+                }
             }
             return new SQLiteConnectionSecure(configuration);
         }

@@ -126,14 +126,13 @@ namespace ValtaRen.Core.Services
                 {
                     var c = card;
                     c.UpdateDate = c.UpdateDate?.Replace('-', '/');
-                    // Unlike UpdateDate, these two dates, the beneficiary birth dates and the
-                    // Beneficiaries collection have no null guard here.
-                    card.ValidityEndDate = card.ValidityEndDate.Replace('-', '/');
-                    card.ValidityStartDate = card.ValidityStartDate.Replace('-', '/');
-                    foreach (var beneficiary in card.Beneficiaries)
+                    // Like UpdateDate, a missing date or collection is left as it is.
+                    card.ValidityEndDate = card.ValidityEndDate?.Replace('-', '/');
+                    card.ValidityStartDate = card.ValidityStartDate?.Replace('-', '/');
+                    foreach (var beneficiary in card.Beneficiaries ?? new Beneficiary[0])
                     {
-                        beneficiary.BirthDate = beneficiary.BirthDate.Replace('-', '/');
-                        foreach (var gar in beneficiary.Garanties)
+                        beneficiary.BirthDate = beneficiary.BirthDate?.Replace('-', '/');
+                        foreach (var gar in beneficiary.Garanties ?? new Garanty[0])
                         {
                             gar.ValidityDate = gar.ValidityDate?.Replace('-', '/');
                         }

@@ -207,9 +207,10 @@ namespace ValtaRen.Core.Services
             {
                 var data = response.Content.ReadAsByteArrayAsync().Result;
                 string deserializedResult;
-                // The body is decoded as UTF-8 only when the server declares that charset exactly.
-                // Every other case is decoded as ISO-8859-1 from the raw bytes.
-                if (response.Content.Headers.ContentType.CharSet == "utf-8")
+                // The body is decoded as UTF-8 only when the server declares that charset, in any
+                // case. Every other case, a body without a content type included, is decoded as
+                // ISO-8859-1 from the raw bytes.
+                if (string.Equals(response.Content.Headers.ContentType?.CharSet, "utf-8", StringComparison.OrdinalIgnoreCase))
                 {
                     deserializedResult = await response.Content.ReadAsStringAsync();
                 }

@@ -32,7 +32,7 @@ namespace ValtaRen.Core.ViewModels
 
         private AskForRefund _askForRefund;
 
-        const string mailPattern = @"[A-Z0-9a-z._%+-]+@[A-Za-z0-9.-]+\.[A-Za-z]{2,64}";
+        const string mailPattern = @"^[A-Z0-9a-z._%+-]+@[A-Za-z0-9.-]+\.[A-Za-z]{2,64}$";
         private bool _isMailChecked;
         private string _mailBody;
         private string _mailAddress;
@@ -392,8 +392,8 @@ namespace ValtaRen.Core.ViewModels
                     }
 
 
-                    // The factory runs later, each time the image is loaded, not here; the size
-                    // check inside does not happen at this point.
+                    // The factory runs each time the image is loaded, so it is run once here to
+                    // apply its size check.
                     ImageSource = ImageSource.FromStream(() =>
                     {
                         var stream = file.GetStream();
@@ -402,15 +402,22 @@ namespace ValtaRen.Core.ViewModels
                         // return null instead of a stream.
                         const int MAX_FILE_SIZE = 1024 * 1024 * 20; // 20 mb
                         if (stream.Length > MAX_FILE_SIZE)
+                        {
+                            stream.Dispose();
                             return null;
+                        }
 
                         return stream;
                     });
+                    using (var stream = await ((StreamImageSource)ImageSource).Stream(System.Threading.CancellationToken.None))
+                    {
+                        if (stream == null)
+                            ImageSource = null;
+                    }
 
-                    // FromStream returns a source object, so this tests the object, not the size
-                    // check inside the factory.
                     if (ImageSource == null)
                     {
+                        file.Dispose();
                         await Dialogs.AlertAsync(AppResources.Error, AppResources.AskForRefund_MaxSize, AppResources.OK);
                         return;
                     }

@@ -51,7 +51,7 @@ namespace ValtaRen.Core.ViewModels
         {
             // The medium grey resource is turned back into a colour through its string form so
             // both branches return a value built by Color.FromHex.
-            get { return Device.RuntimePlatform == Device.iOS ? IsChecked ? Xamarin.Forms.Color.FromHex(Mvx.Resolve<IConfigurationSettings>().PartnerLightColor) : Color.FromHex(((Color)Application.Current.Resources["colorMediumGrey"]).ToString()) : Color.Default; }
+            get { return Device.RuntimePlatform == Device.iOS ? IsChecked ? Xamarin.Forms.Color.FromHex(Mvx.Resolve<IConfigurationSettings>().PartnerLightColor) : Color.FromHex(((Color)Application.Current.Resources["colorMediumGrey"]).ToHex()) : Color.Default; }
         }
 
         public Color ElementsColorRenvefenMainColor

@@ -82,10 +82,9 @@ namespace ValtaRen.Core.ViewModels
             // before.
             Login = LoginService.LastLogguedUser?.Login ?? "";
 
-             // Biometric setup runs in the background without being awaited, so the constructor
-             // returns before the availability flags are known, and any exception in it goes
-             // unobserved.
-             Task.Run(() => InitializeAsync());
+             // Biometric setup runs on the main thread once the constructor has returned, so the
+             // availability flags are not known yet when it returns.
+             Device.BeginInvokeOnMainThread(async () => await InitializeAsync());
         }
 
         #region BindableProperty

@@ -479,21 +479,21 @@ namespace ValtaRen.Core.ViewModels
 		{
 			string text = RemoveAccent(filter).ToLower();
 			string resultLabel = RemoveAccent(gar.Label).ToLower();
-			string resultDescription = RemoveAccent(gar.Description).ToLower();
+			string resultDescription = RemoveAccent(gar.Description ?? string.Empty).ToLower();
 
             return resultLabel.Contains(text) || resultDescription.Contains(text);
 		}
 
         /// <summary>
         /// A guarantee matches when the filter, with accents removed and lowercased, appears in its
-        /// label or description. An empty filter matches every guarantee, because Contains("") is
-        /// always true.
+        /// label or description, a missing description counting as empty. An empty filter matches
+        /// every guarantee, because Contains("") is always true.
         /// </summary>
         private bool ExistDataGuarantee(string filter, GuaranteeBindable gar)
         {
             string text = RemoveAccent(filter).ToLower();
             string resultLabel = RemoveAccent(gar.Label).ToLower();
-            string resultDescription = RemoveAccent(gar.Description).ToLower();
+            string resultDescription = RemoveAccent(gar.Description ?? string.Empty).ToLower();
 
             return resultLabel.Contains(text) || resultDescription.Contains(text);
         }

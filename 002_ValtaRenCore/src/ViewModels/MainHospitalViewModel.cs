@@ -145,12 +145,9 @@ namespace ValtaRen.Core.ViewModels
             {
                 _admissionDate = value;
 
-                // A null date leaves the earlier value in Hospitalization, so clearing the picker
-                // does not by itself disable sending.
-                if (_admissionDate != null)
-                {
-                    Hospitalization.AdmissionDate = _admissionDate.Value;
-                }
+                // A null date is stored as MinValue (not set), so clearing the picker disables
+                // sending.
+                Hospitalization.AdmissionDate = _admissionDate ?? DateTime.MinValue;
 
                 RaisePropertyChanged(() => AdmissionDate);
 
@@ -371,10 +368,10 @@ namespace ValtaRen.Core.ViewModels
                 WebServiceResponse<GetInstitutionsResponse> response = Task.Run(() => WebService.GetInstitutionsForBeneficiary(InstitutionsDemand)).Result;
 
                 // Not awaited, so any error dialog is shown without waiting before Institutions is
-                // read from the response.
+                // read from the response; an error response has no Data and leaves no institution.
                 HandleWSGetinstitutions(response);
 
-                Institutions = response.Data.Institutions;
+                Institutions = response.Data?.Institutions;
             }
             finally
             {
@@ -398,8 +395,8 @@ namespace ValtaRen.Core.ViewModels
                 Institutions = new List<ValtaRen.Core.Model.Institution>();
 
                 // Only the activities of the already chosen institution are refreshed, matched by
-                // Finess; with no match they become null.
-                selectedInstitution.Activities = response.Data.Institutions.FirstOrDefault(i => i.Finess == selectedInstitution.Finess)?.Activities;
+                // Finess; with no match, or an error response without Data, they become null.
+                selectedInstitution.Activities = response.Data?.Institutions.FirstOrDefault(i => i.Finess == selectedInstitution.Finess)?.Activities;
                 Institutions.Add(selectedInstitution);
             }
             finally
@@ -453,6 +450,10 @@ namespace ValtaRen.Core.ViewModels
             {
                // An empty string is stored when a copy is asked for but no address was given.
                Hospitalization.MailForCopy = MailToSendCopy ?? "";
+            }
+            else
+            {
+               Hospitalization.MailForCopy = null;
             }
         }
         private async Task HandleWSGetinstitutions<T>(WebServiceResponse<T> response)

@@ -62,12 +62,12 @@ namespace ValtaRen.Core.ViewModels
         public Model.Partner Partner
         {
             get { return _partner; }
-            set { _partner = value; RaisePropertyChanged(() => Partner); }
+            set { _partner = value; RaisePropertyChanged(() => Partner); RaisePropertyChanged(() => Logo); }
         }
         public Model.Manager Manager
         {
             get { return _manager; }
-            set { _manager = value; RaisePropertyChanged(() => Manager); }
+            set { _manager = value; RaisePropertyChanged(() => Manager); RaisePropertyChanged(() => Address); RaisePropertyChanged(() => IsPhone); RaisePropertyChanged(() => IsMail); }
         }
         public string Address
         {

@@ -262,6 +262,8 @@ namespace ValtaRen.Core.ViewModels
 
         public Position CurrentPosition { get; set; }
 
+        private Task positionInitialization = Task.CompletedTask;
+
         /// <summary>
         ///
         ///     Check the variable isNearToogled.
@@ -288,10 +290,9 @@ namespace ValtaRen.Core.ViewModels
 
                 if (value)
                 {
-                    // Fire-and-forget: the position is fetched in the background. CurrentPosition
-                    // may still be null when a search starts right after toggling, and any
-                    // exception from the task is not observed.
-                    Task.Run(() => InitializePosition());
+                    // The position is fetched in the background; a search started right after
+                    // toggling awaits this task before reading CurrentPosition.
+                    positionInitialization = Task.Run(() => InitializePosition());
                 }
             }
         }
@@ -592,6 +593,7 @@ namespace ValtaRen.Core.ViewModels
             if (IsNearToggled)
             {
                 // Position search. Place stays empty and the coordinates carry the location.
+                await positionInitialization;
                 search.Latitude = CurrentPosition.Latitude;
                 search.Longitude = CurrentPosition.Longitude;
             }
@@ -749,11 +751,11 @@ namespace ValtaRen.Core.ViewModels
             }
         }
 
-        public void UpdateStateToggle()
+        public async void UpdateStateToggle()
         {
-            // This blocks on the permission request with .Result. A denial also disables the
-            // around-me switch.
-            var requestStatus = GeolocationService.RequestLocalisationPermissionAsync().Result;
+            // The permission request is awaited, so the UI thread stays free for its prompt. A
+            // denial also disables the around-me switch.
+            var requestStatus = await GeolocationService.RequestLocalisationPermissionAsync();
 
             if (requestStatus != PermissionStatus.Granted)
             {

@@ -88,7 +88,7 @@ namespace ValtaRen.Core.ViewModels
         }
 
         /// <summary>
-        /// Throws if News is null. LoadData can assign null when the response has no data.
+        /// Throws if News is null; the constructor and LoadData always assign one.
         /// </summary>
         public string FormattedDate { get { return string.Format(AppResources.MainNews_LastUpadte, News.Date.ToString("dd/MM/yyyy")); } }
 
@@ -124,9 +124,9 @@ namespace ValtaRen.Core.ViewModels
                 // blocked main thread. Offline, the call throws and only the offline notice is shown.
                 var response = System.Threading.Tasks.Task.Run(() => WebService.GetNews(request)).GetAwaiter().GetResult();
                 // async void: error alerts run without being awaited, and News is assigned even
-                // for non-OK responses.
+                // for non-OK responses, an empty News when the response has no data.
                 HandleWSGetNews(response);
-                News = response.Data;
+                News = response.Data ?? new News();
                 IsOnline = ConnectionsService.CheckConnectionInternet();
             }
             catch (WebServiceException)

@@ -459,12 +459,6 @@ namespace ValtaRen.Core.ViewModels
                         // and Manager is null when none matches.
                         Manager = ManagerDao.GetAll().Where(m => m.IdCard == CurrentCard.Id).FirstOrDefault();
                     }
-
-                    // The popups are built after the data is loaded, and only when loading
-                    // succeeded; after a failure they stay null and OpenMenuCommand pushes a null
-                    // popup.
-                    YearSelectionPopup = new YearSelectionPopup(this);
-                    MenuSelectionPopup = new MenuSelectionPopup(this);
                 }
                 catch (Exception e)
                 {
@@ -476,6 +470,11 @@ namespace ValtaRen.Core.ViewModels
                 {
                     IsBusy = false;
                 }
+
+                // The popups are built after the data is loaded, outside the try, so that after a
+                // failure the menu (and its sign-out) still opens.
+                YearSelectionPopup = new YearSelectionPopup(this);
+                MenuSelectionPopup = new MenuSelectionPopup(this);
 
                 // The tabs are built outside the try so a page list always exists, even when
                 // loading failed and every option flag is false.
@@ -746,7 +745,7 @@ namespace ValtaRen.Core.ViewModels
 
         public bool CheckMailAddress(string mailAddress)
         {
-            Match match = Regex.Match(mailAddress, @"[A-Z0-9a-z\._%+-]+@[A-Za-z0-9\.-]+\.[A-Za-z]{2,64}");
+            Match match = Regex.Match(mailAddress, @"^[A-Z0-9a-z\._%+-]+@[A-Za-z0-9\.-]+\.[A-Za-z]{2,64}$");
             return match.Success;
         }
 

@@ -39,9 +39,10 @@ namespace ValtaRen.Core.ViewModels
         }
 
         /// <summary>
-        /// Fire-and-forget from the constructor: the result lands after construction, so bindings
-        /// first see false and ShowIncompatibleMessage as true until the check completes. The false
-        /// argument leaves alternative authentication disallowed in the availability check.
+        /// Fire-and-forget from the constructor: the result may land after construction, so bindings
+        /// first see false and ShowIncompatibleMessage as true until the check completes and raises
+        /// their change. The false argument leaves alternative authentication disallowed in the
+        /// availability check.
         /// </summary>
         private async void AvailableFingerprint()
         {
@@ -70,9 +71,9 @@ namespace ValtaRen.Core.ViewModels
                     ColorLabelFingerprint = Xamarin.Forms.Color.Black;
                 }
 
-                // ShowIncompatibleMessage is derived from this value but no change is raised for
-                // it here, so bindings to it only read it when they first bind.
+                // ShowIncompatibleMessage is derived from this value, so its change is raised too.
                 RaisePropertyChanged(() => IsAvailableFingerprint);
+                RaisePropertyChanged(() => ShowIncompatibleMessage);
                 RaisePropertyChanged(() => ColorLabelFingerprint);
             }
         }
@@ -103,8 +104,9 @@ namespace ValtaRen.Core.ViewModels
                     conn.Update(dbSettings);
                 }
 
-                // The switch colours are computed from the stored flag, so they must be re-raised
-                // after each write or the iOS switch keeps its old colours.
+                // The switch and its colours are computed from the stored flag, so they must be
+                // re-raised after each write or the switch keeps its old state and colours.
+                RaisePropertyChanged(() => FingerprintEnabled);
                 RaisePropertyChanged(() => SwitchForeground);
                 RaisePropertyChanged(() => SwitchBackground);
             }

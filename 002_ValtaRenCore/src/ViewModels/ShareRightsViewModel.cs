@@ -29,7 +29,7 @@ namespace ValtaRen.Core.ViewModels
         /// Email format check applied with IgnoreCase, so upper-case letters match the lower-case
         /// classes in the pattern.
         /// </summary>
-        const string pattern = @"^(?(\"")(\"".+?(?<!\\)\""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`{}|~\w])*)(?<=[0-9a-z])@))(?([)([(\d{1,3}.){3}\d{1,3}])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$";
+        const string pattern = @"^(?(\"")(\"".+?(?<!\\)\""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`{}|~\w])*)(?<=[0-9a-z])@))(?(\[)(\[(\d{1,3}.){3}\d{1,3}\])|(([0-9a-z][-0-9a-z]*[0-9a-z]*.)+[a-z0-9][-a-z0-9]{0,22}[a-z0-9]))$";
 
         public const string MessageSendCardError = "SEND_CARD_ERROR";
         public ITokenService TokenService
@@ -434,11 +434,12 @@ namespace ValtaRen.Core.ViewModels
                 return new Command(async () =>
                 {
                     // If the shown text no longer matches the mask of the stored address, the user
-                    // has edited the field, so the stored address is dropped and the typed text in
-                    // CensoredEmail is used instead.
+                    // has edited the field, so the stored address and its professional are dropped
+                    // and the typed text in CensoredEmail is used instead.
                     if (EncryptEmail(ReceiverEmail) != CensoredEmail)
                     {
                         ReceiverEmail = string.Empty;
+                        SelectedPS = null;
                     }
                     if (CheckValidEmail(ReceiverEmail))
                     {

@@ -31,13 +31,13 @@ namespace ValtaRen.Core.Views
         }
 
         /// <summary>
-        /// This overload never assigns ViewModel, so the page's binding context stays whatever
-        /// ViewModel already held.
+        /// This overload takes the title from the next page itself.
         /// </summary>
         public ChooseBeneficiaryView(MainViewModel mainViewModel, ContentPage nextPage) : this()
         {
             MainViewModel = mainViewModel;
 
+            ViewModel = new ChooseBeneficiaryViewModel(mainViewModel, nextPage.Title);
             BindingContext = ViewModel;
 
             NextPage = nextPage;

@@ -53,9 +53,8 @@ namespace ValtaRen.Core.Views
 
         private void GoToAppelerClick(object sender, EventArgs e)
         {
-            // A null check alone lets an empty mobile number through; the next line then falls
-            // back to the office number, which may itself be empty.
-            if (ViewModel.CurrentPin.MobileNumber != null || ViewModel.CurrentPin.OfficeNumber != null)
+            // The call is made only with a non-empty number: the mobile one, else the office one.
+            if (!string.IsNullOrEmpty(ViewModel.CurrentPin.MobileNumber) || !string.IsNullOrEmpty(ViewModel.CurrentPin.OfficeNumber))
             {
                 string numberToCall = !string.IsNullOrEmpty(ViewModel.CurrentPin.MobileNumber) ? ViewModel.CurrentPin.MobileNumber : ViewModel.CurrentPin.OfficeNumber;
 

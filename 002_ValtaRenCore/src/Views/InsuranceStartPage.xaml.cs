@@ -34,11 +34,13 @@ namespace ValtaRen.Core.Views
             // Each appearance resets acceptance, so returning to this page requires accepting the
             // terms again.
             ViewModel.IsChecked = false;
-            // "CloseStartPage" stays subscribed while the list is on top, so it is renewed here;
-            // the two GOTO messages are removed in OnDisappearing.
+            // "CloseStartPage" stays subscribed while the list is on top, so it is renewed here
+            // and removed once it has closed this page; the two GOTO messages are removed in
+            // OnDisappearing.
             MessagingCenter.Unsubscribe<InsuranceListPage>(this, "CloseStartPage");
             MessagingCenter.Subscribe<InsuranceListPage>(this, "CloseStartPage", (sender) =>
             {
+                MessagingCenter.Unsubscribe<InsuranceListPage>(this, "CloseStartPage");
                 NavigationService.ClosePage(Navigation, this);
             });
             MessagingCenter.Subscribe<InsuranceStartPage>(this, "GOTO_LOGIN_PAGE", (sender) =>

@@ -89,7 +89,7 @@ namespace ValtaRen.Core.Views
                 ViewModel.AdmissionDate = dateOfAdmission_DatePicker.Date;
             }
 
-            // Hospitalization.AdmissionDate keeps its previous value when no date was chosen.
+            // The setter has stored the date already (MinValue when none was chosen).
             if (ViewModel.AdmissionDate.HasValue)
             {
                 ViewModel.Hospitalization.AdmissionDate = ViewModel.AdmissionDate.Value;

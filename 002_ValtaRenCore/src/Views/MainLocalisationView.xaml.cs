@@ -29,6 +29,8 @@ namespace ValtaRen.Core.Views
 
 		CancellationTokenSource throttleCts = new CancellationTokenSource(); 
 
+		ConnectivityChangedEventHandler connectivityChanged;
+
 		public MainLocalisationView(MainViewModel mainViewModel, string codeGaranty = null, string labelGaranty = null)
 		{
 			InitializeComponent();
@@ -57,8 +59,10 @@ namespace ValtaRen.Core.Views
 			ViewModel.Initialize();
 			await TestPermission();
 
-			// This handler is added on every appearance and is never removed in OnDisappearing.
-			CrossConnectivity.Current.ConnectivityChanged += (sender, args) =>
+			// This handler is renewed on every appearance and kept while the page is hidden, so
+			// that it follows the network throughout, attached only once.
+			CrossConnectivity.Current.ConnectivityChanged -= connectivityChanged;
+			CrossConnectivity.Current.ConnectivityChanged += connectivityChanged = (sender, args) =>
 			{
 				ViewModel.LostInternetConnection = !CrossConnectivity.Current.IsConnected;
 			};

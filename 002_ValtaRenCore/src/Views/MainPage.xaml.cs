@@ -74,6 +74,9 @@ namespace ValtaRen.Core.Views
                 DisconnectToLoginPage(true);
             });
 
+            // Not removed in OnDisappearing, so that a page above this one still signs out on the
+            // inactivity timeout: it is renewed here instead of added once more.
+            MessagingCenter.Unsubscribe<App>(this, "Disconnect");
             MessagingCenter.Subscribe<App>(this, "Disconnect", (sender) =>
             {
                 DisconnectToLoginPage();
@@ -82,7 +85,7 @@ namespace ValtaRen.Core.Views
 
         /// <summary>
         /// The subscriptions are re-added on every OnAppearing, so each one removed here is
-        /// registered again the next time the page appears.
+        /// registered again the next time the page appears; the App one is kept.
         /// </summary>
         protected override void OnDisappearing()
         {

@@ -113,6 +113,12 @@ namespace ValtaRen.Droid.Core.Analytics
         {
             Dictionary<string, string> EventParams = new Dictionary<string, string>();
             EventParams.Add(GAConstantes.EVENT_KEY_ACTION, EventToTrack);
+            EventParams.Add(GAConstantes.EVENT_KEY_CATEGORY, GAEventCategory);
+            // The label is added only when given, as the error code of Track_App_Connexion.
+            if (Label != null)
+            {
+                EventParams.Add(GAConstantes.EVENT_KEY_LABEL, Label);
+            }
 
             SendEvent(GAConstantes.EVENT_ACTION, EventParams);
         }
