@@ -30,23 +30,23 @@ namespace ValtaRen.Core.Converters
                 {
                     // Each test works from the widest screens down to the narrowest. The first
                     // threshold that fits picks the suffix.
-                    var height = App.ScreenWidth;
-                    var width = App.ScreenHeight;
+                    var width = App.ScreenWidth;
+                    var height = App.ScreenHeight;
                     var ext = Path.GetExtension(s);
                     s = Path.GetFileNameWithoutExtension(s);
 
                     // For example, with 375 and 812, the name "bg" becomes "bg-812h@3x".
-                    if (height >= 414 && width >= 896)
+                    if (width >= 414 && height >= 896)
                         s += "-1242h@3x" + ext;
-                    else if (height >= 414)
+                    else if (width >= 414)
                         s += "-736h@3x" + ext;
-                    else if (height >= 375 && width >= 812)
+                    else if (width >= 375 && height >= 812)
                         s += "-812h@3x" + ext;
-                    else if (height >= 375)
+                    else if (width >= 375)
                         s += "-667h@2x" + ext;
-                    else if (height >= 320 && width >= 568)
+                    else if (width >= 320 && height >= 568)
                         s += "-568h@2x" + ext;
-                    else if (height >= 320)
+                    else if (width >= 320)
                         s += "@2x" + ext;
                     else
                         s += ext;

@@ -491,18 +491,18 @@ namespace ValtaRen.Core.ViewModels
             using (var dialog = UserDialogs.Instance.Loading(AppResources.Authenticating))
             {
                 var isConnected = await LoginService.LoginFromFingerprint(dialog);
-                bool doLogOut = false;
+                bool doLogIn = false;
                 // A null result means an update is needed; the outcome of the update then decides
                 // whether the logged-in message is sent.
                 if (isConnected == null)
                 {
-                    doLogOut = await UpdateAndReinitializeApp(true);
+                    doLogIn = await UpdateAndReinitializeApp(true);
                 }
                 else
                 {
-                    doLogOut = (bool)isConnected;
+                    doLogIn = (bool)isConnected;
                 }
-                if (doLogOut)
+                if (doLogIn)
                 {
                     MessagingCenter.Send<LoginViewModel>(this, MessageLogged);
                 }
@@ -539,16 +539,16 @@ namespace ValtaRen.Core.ViewModels
                         IdInstitution = Partner?.IdInstitution ?? ""
                     };
                     var isConnected = await LoginService.Login(user, dialog, false);
-                    bool doLogOut = false;
+                    bool doLogIn = false;
                     if (isConnected == null)
                     {
-                        doLogOut = await UpdateAndReinitializeApp(true);
+                        doLogIn = await UpdateAndReinitializeApp(true);
                     }
                     else
                     {
-                        doLogOut = (bool)isConnected;
+                        doLogIn = (bool)isConnected;
                     }
-                    if (doLogOut)
+                    if (doLogIn)
                     {
                         try
                         {

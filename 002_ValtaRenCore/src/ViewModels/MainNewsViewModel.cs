@@ -145,7 +145,7 @@ namespace ValtaRen.Core.ViewModels
         private async void HandleWSGetNews(WebServiceResponse<News> response)
         {
             // Takes the name of the method two frames up, for the unhandled-code log message.
-            var m = new StackTrace().GetFrame(2).GetMethod().Name;
+            var currentMethodName = new StackTrace().GetFrame(2).GetMethod().Name;
             switch (response.StatusCode)
             {
                 case HttpStatusCode.Moved: // 301
@@ -167,7 +167,7 @@ namespace ValtaRen.Core.ViewModels
                 case HttpStatusCode.OK:
                     break;
                 default:
-                    Mvx.Trace(MvxTraceLevel.Error, string.Format(AppResources.Common_UnManagedErrorCode, response.StatusCode, m));
+                    Mvx.Trace(MvxTraceLevel.Error, string.Format(AppResources.Common_UnManagedErrorCode, response.StatusCode, currentMethodName));
                     break;
             }
         }

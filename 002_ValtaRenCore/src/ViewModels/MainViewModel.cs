@@ -495,10 +495,9 @@ namespace ValtaRen.Core.ViewModels
         private int ConverterAndCompareDate(String Date)
         {
             CultureInfo culture = new CultureInfo("fr-FR");
-            DateTime DateTime = Convert.ToDateTime(Date, culture);
-            DateTime DateNow = DateTime.Now;
+            DateTime date = Convert.ToDateTime(Date, culture);
 
-            return DateTime.Compare(DateTime, DateNow);
+            return DateTime.Compare(date, DateTime.Now);
         }
 
         /// <summary>
