@@ -111,7 +111,6 @@ namespace ValtaRen.Core.Controls
 
         public bool ExisteCoordonnees()
         {
-            Position position = Position;
             return true;
         }
 

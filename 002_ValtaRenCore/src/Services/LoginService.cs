@@ -515,8 +515,6 @@ namespace ValtaRen.Core.Services
         /// </summary>
         private async Task<DataMatrixFromServerResult> GetAllDataMatrixFromServer(Card[] cards)
         {
-            var dmService = this.webService;
-
              var allDataMatrix = new System.Collections.Generic.List<Datamatrix>();
             if (cards != null)
             {
@@ -535,7 +533,7 @@ namespace ValtaRen.Core.Services
 
                         if (datamatrix == null)
                         {
-                            var result = await dmService.Datamatrix(card.Datamatrix);
+                            var result = await this.webService.Datamatrix(card.Datamatrix);
                             if (result.IsSuccessStatusCode)
                             {
                                 datamatrix = new Datamatrix()

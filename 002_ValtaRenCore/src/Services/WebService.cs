@@ -124,8 +124,7 @@ namespace ValtaRen.Core.Services
             {
                 foreach (var card in userInfoResponse.Cards)
                 {
-                    var c = card;
-                    c.UpdateDate = c.UpdateDate?.Replace('-', '/');
+                    card.UpdateDate = card.UpdateDate?.Replace('-', '/');
                     // Like UpdateDate, a missing date or collection is left as it is.
                     card.ValidityEndDate = card.ValidityEndDate?.Replace('-', '/');
                     card.ValidityStartDate = card.ValidityStartDate?.Replace('-', '/');

@@ -88,11 +88,11 @@ namespace ValtaRen.Core.ViewModels
                     .SetMessageTextColor(System.Drawing.Color.White)
                     .SetDuration(TimeSpan.FromMinutes(20))
                     .SetPosition(ToastPosition.Bottom)
-                    .SetAction(new Action<ToastAction>((x) =>
+                    .SetAction(x =>
                     {
                         x.SetText("OK").SetTextColor(System.Drawing.Color.White);
                         return;
-                    }));
+                    });
 
                 // Keeps the toast handle so CloseOfflineDialog can dismiss it before its 20-minute
                 // duration ends.

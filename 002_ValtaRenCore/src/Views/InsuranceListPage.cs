@@ -39,8 +39,7 @@ namespace ValtaRen.Core.Views
                 return;
             }
 
-            var partner = (Partner)e.SelectedItem;
-            ViewModel.Partner = partner;
+            ViewModel.Partner = (Partner)e.SelectedItem;
 
             var navigationService = Mvx.GetSingleton<INavigationService>();
 
