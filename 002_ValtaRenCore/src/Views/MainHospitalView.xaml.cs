@@ -110,7 +110,7 @@ namespace ValtaRen.Core.Views
             Interlocked.Exchange(ref throttleCts, new CancellationTokenSource()).Cancel();
             // OnlyOnRanToCompletion skips cancelled delays; the scheduler puts PerformSearch on
             // the UI thread.
-            Task.Delay(TimeSpan.FromMilliseconds(400), throttleCts.Token).ContinueWith(
+            Task.Delay(TimeSpan.FromMilliseconds(MainViewModel.DelayBeforeSearchingEnteredCharacters), throttleCts.Token).ContinueWith(
                 t => { PerformSearch(sender, e.NewTextValue); },
                 CancellationToken.None,
                 TaskContinuationOptions.OnlyOnRanToCompletion,
@@ -150,8 +150,7 @@ namespace ValtaRen.Core.Views
         private void ListView_OnItemTapped(object sender, ItemTappedEventArgs e)
         {
             ViewModel.SelectedDepartment = e.Item as Department;
-            string value = e.Item.ToString();
-            departmentSearchBar.Text = value;
+            departmentSearchBar.Text = e.Item.ToString();
             departmentsListView.IsVisible = false;
         }
 

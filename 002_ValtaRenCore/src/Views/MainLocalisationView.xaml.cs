@@ -166,7 +166,7 @@ namespace ValtaRen.Core.Views
 			Interlocked.Exchange(ref throttleCts, new CancellationTokenSource()).Cancel();
 			// The continuation runs on the UI synchronization context, so PerformSearch may touch
 			// the entries and list views directly.
-			Task.Delay(TimeSpan.FromMilliseconds(400), throttleCts.Token)  // throttle time
+			Task.Delay(TimeSpan.FromMilliseconds(MainViewModel.DelayBeforeSearchingEnteredCharacters), throttleCts.Token)  // throttle time
 				.ContinueWith(return_task =>
 				{
                PerformSearch(sender, e.NewTextValue);
