@@ -48,8 +48,7 @@ namespace ValtaRen.Droid
 		{
 			// Leaving any activity returns its window to automatic brightness, so a raised level
 			// does not persist.
-			ValtaRen.Droid.Core.Helpers.ScreenBrightness screenBrightness = new Core.Helpers.ScreenBrightness(activity.Window);
-			screenBrightness.BackToAuto();
+			new Core.Helpers.ScreenBrightness(activity.Window).BackToAuto();
 		}
 
 		public void OnActivityResumed(Activity activity)

@@ -106,10 +106,9 @@ namespace ValtaRen.Droid
 		protected override void OnStart()
 		{
 			base.OnStart();
-			DateTime now = DateTime.Now;
 			// With a limit of 120 seconds, returning at 10:03:00 after stopping at 10:00:30
 			// disconnects; stopping at 10:01:30 does not.
-			DateTime timeBeforeCloseAppInactivity = now.AddSeconds(-inactiveSecondTimeLimit);
+			DateTime timeBeforeCloseAppInactivity = DateTime.Now.AddSeconds(-inactiveSecondTimeLimit);
 			
 			//if app inactivity time is exceeded, disconnect
 			if ((timeBeforeCloseAppInactivity > lastTimeAppIsRunning) && (lastTimeAppIsRunning != System.DateTime.MinValue))

@@ -76,12 +76,9 @@ namespace ValtaRen.Droid.Core.Analytics
 
         public void Track_App_Page(string PageNameToTrack)
         {
-            string eventKEY = GAConstantes.EVENT_KEY_PAGE;
-            string eventCONTENT = PageNameToTrack;
-
             Dictionary<string, string> eventsToTrack = new Dictionary<string, string>();
             // Dictionary.Add throws on a duplicate key, so each helper adds each key only once.
-            eventsToTrack.Add(eventKEY, eventCONTENT);
+            eventsToTrack.Add(GAConstantes.EVENT_KEY_PAGE, PageNameToTrack);
 
             SendEvent(GAConstantes.EVENT_PAGEVUE, eventsToTrack);
         }
