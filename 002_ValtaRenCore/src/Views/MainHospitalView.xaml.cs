@@ -88,12 +88,6 @@ namespace ValtaRen.Core.Views
             {
                 ViewModel.AdmissionDate = dateOfAdmission_DatePicker.Date;
             }
-
-            // The setter has stored the date already (MinValue when none was chosen).
-            if (ViewModel.AdmissionDate.HasValue)
-            {
-                ViewModel.Hospitalization.AdmissionDate = ViewModel.AdmissionDate.Value;
-            }
         }
 
         void SearchBar_OnTextChanged(object sender, TextChangedEventArgs e)
